@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Singleton catalogue of ball sprite sets, keyed by ballID.
+/// </summary>
+public class BallsContainer : MonoBehaviour
+{
+    public static BallsContainer instance;
+    public List<BallSprites> ballSprites;
+    Dictionary<int, BallSprites> ballSpritesDictionary;
+    int  totalBalls = 0;
+    public BallSprites GetRandomBall()
+    {
+        BallSprites ballSprite;
+        // The key is the list count modulo 1000, not a random number, so the same entry comes back
+        // on every call. For 5 balls the lookup is ID 5.
+        if (ballSpritesDictionary.TryGetValue(totalBalls % 1000, out ballSprite))
+        {
+            return ballSprite;
+        }
+        else
+        {
+            print("Item not found in dictionary");
+        }
+        // On a miss ballSprite is default, so null is returned.
+        return ballSprite;
+    }
+    public BallSprites GetBallSpritesByID(int id)
+    {
+        BallSprites ballSprite;
+        if (ballSpritesDictionary.TryGetValue(id, out ballSprite))
+        {
+            return ballSprite;
+        }
+        else
+        {
+            print("Item not found in dictionary");
+        }
+        if (ballSprite != null)
+        {
+            print("returning object id " + ballSprite.ballID);
+        }
+        return ballSprite;
+    }
+
+    void Awake()
+    {
+        // Only the first instance becomes the shared one; later copies still build their own
+        // dictionary.
+        if (instance == null)
+        {
+            instance = this;
+        }
+
+        ballSpritesDictionary = new Dictionary<int, BallSprites>();
+
+        foreach (var ballSprite in ballSprites)
+        {
+            // Dictionary.Add throws on a repeated ballID, so IDs in the list must be unique.
+            ballSpritesDictionary.Add(ballSprite.ballID, ballSprite);
+        }
+
+    }
+    void Start()
+    {
+
+        // Set in Start, so a GetRandomBall call made during Awake uses a count of zero.
+        totalBalls = ballSprites.Count;
+    }
+}
+[System.Serializable]
+public class BallSprites
+{
+    public int ballID;
+    public Sprite fullBallSprite;
+    public Sprite sprite1;
+    public Sprite sprite2;
+}

@@ -1,0 +1,654 @@
+using BayatGames.SaveGamePro;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Linq;
+
+/// <summary>
+/// Singleton catalogue of bosses by rarity, holding their lock and selection state and saving it
+/// through SaveGame.
+/// </summary>
+public class BossContainer : MonoBehaviour
+{
+    
+    public List<BossItemData> commonBoss;
+    public List<BossItemData> epicBoss;
+    public List<BossItemData> rareBoss;
+    public List<BossItemData> secretBoss;
+    public bool useSecretBosses;
+    public BossSerializableData bossPersistentData;
+    public static BossContainer instance;
+    EventMaster eventMaster;
+    Dictionary<int, BossItemData> BossItemDatasDictionary;
+    int totalCommonKnivesCount = 0;
+    int totalepicKnivesCount = 0;
+    int totalrareKnivesCount = 0;
+    int totalsecretKnivesCount = 0;
+    public BossReactionSprites bossReactionSprites;
+
+    void OnEnable()
+    {
+        // Needs an object tagged as the game controller with an EventMaster, or LoadData fails
+        // when it fires its event.
+        eventMaster = GameObject.FindGameObjectWithTag(GlobalStringsContainer.GAMECONTROLLER).GetComponent<EventMaster>();
+    }
+    /// <summary>
+    /// Secret bosses are always left out, whether or not useSecretBosses is set.
+    /// </summary>
+    public List<BossItemData> GetAllLockedBosses()
+    {
+        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
+        foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
+        {
+            if (customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
+            {
+                selectedCommonBosses.Add(customBossObj.Value);
+            }
+        }
+
+        return selectedCommonBosses;
+    }
+    public List<BossItemData> GetAllUnlockedBosses()
+    {
+
+        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
+        foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
+        {
+            if (!customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
+            {
+                selectedCommonBosses.Add(customBossObj.Value);
+            }
+        }
+
+        return selectedCommonBosses;
+    }
+    /// <summary>
+    /// Keeps drawing random entries until exactly bossesToUnlock locked bosses have been unlocked.
+    /// If fewer locked bosses exist than requested, the loop never ends.
+    /// </summary>
+    public List<BossItemData> UnlockAndGetBosses(int bossesToUnlock)
+    {
+        System.Random random = new System.Random();
+        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
+        while (selectedCommonBosses.Count != bossesToUnlock)
+        {
+          
+            // ElementAt walks the dictionary each time, so every draw costs time in proportion to
+            // the dictionary size.
+            int randomIndex = random.Next(0, BossItemDatasDictionary.Count);
+            if (!selectedCommonBosses.Contains(BossItemDatasDictionary.ElementAt(randomIndex).Value))
+            {
+                if (BossItemDatasDictionary.ElementAt(randomIndex).Value.ballSpecificData.isLocked)
+                {
+                    // The BossSelection call runs before the local flag is cleared; the flag
+                    // change here is not written to bossPersistentData.
+                    BossSelection.instance.UnlockSecretBossByID(BossItemDatasDictionary.ElementAt(randomIndex).Value.ballSpecificData.ballID);
+                    BossItemDatasDictionary.ElementAt(randomIndex).Value.ballSpecificData.isLocked = false;
+                    selectedCommonBosses.Add(BossItemDatasDictionary.ElementAt(randomIndex).Value);
+                }
+
+               
+
+
+            }
+
+        }
+
+        return selectedCommonBosses;
+    }
+    /// <summary>
+    /// Despite the name, this counts locked non-secret bosses.
+    /// </summary>
+    public int GetAllLockedKnivesCount()
+    {
+        int count = 0;
+
+
+        foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
+        {
+            if (customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
+            {
+                
+                count++;
+            }
+        }
+
+
+
+        return count;
+    }
+    public int GetAllUnlockedKnivesCount()
+    {
+        int count = 0;
+
+
+        foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
+        {
+            if (!customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
+            {
+          
+                count++;
+            }
+        }
+        print("Unlocked Bosses : " + count);
+
+
+
+        return count;
+    }
+    public BossItemData GetRandomBoss()
+    {
+        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
+        BossItemData selectedCustomObj = null;
+
+
+
+        foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
+        {
+            if (customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
+            {
+                selectedCommonBosses.Add(customBossObj.Value);
+            }
+        }
+
+        // Random.Range with ints excludes the upper bound; an empty list makes the next line
+        // throw.
+        int randomIndex = UnityEngine.Random.Range(0, selectedCommonBosses.Count);
+        selectedCustomObj = selectedCommonBosses[randomIndex];
+
+        return selectedCustomObj;
+    }
+    /// <summary>
+    /// Random choice among unlocked non-secret bosses; throws when none are unlocked.
+    /// </summary>
+    public BossItemData GetAlreadyUnlockedBoss()
+    {
+        List<BossItemData> alreadyUnlockedBosses = new List<BossItemData>();
+        BossItemData selectedCustomObj = null;
+
+
+
+        foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
+        {
+            if (!customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
+            {
+                alreadyUnlockedBosses.Add(customBossObj.Value);
+            }
+        }
+
+        int randomIndex = UnityEngine.Random.Range(0, alreadyUnlockedBosses.Count);
+        selectedCustomObj = alreadyUnlockedBosses[randomIndex];
+
+        return selectedCustomObj;
+    }
+    /// <summary>
+    /// SECRET maps to rareBoss here, not secretBoss.
+    /// </summary>
+    public List<BossItemData> GetAllKnivesByType(KnifeSelectionType bossType)
+    {
+        switch (bossType)
+        {
+            case KnifeSelectionType.COMMON:
+                return commonBoss;
+            case KnifeSelectionType.EPIC:
+                return epicBoss;
+            case KnifeSelectionType.RARE:
+                return rareBoss;
+            case KnifeSelectionType.SECRET:
+                return rareBoss;
+            default:
+                break;
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// The index is the list size modulo 1000, which is one past the last element, so the loops
+    /// never match and the result is null.
+    /// </summary>
+    public BossItemData GetRandomKnife(KnifeSelectionType bossType)
+    {
+        int randomIndex = 0;
+        switch (bossType)
+        {
+            case KnifeSelectionType.COMMON:
+                randomIndex = totalCommonKnivesCount % 1000;
+
+
+                for (int i = 0; i < commonBoss.Count; i++)
+                {
+                    if (commonBoss[i].ballSpecificData.isLocked && i == randomIndex)
+                    {
+                        return commonBoss[i];
+                    }
+                }
+                break;
+            case KnifeSelectionType.EPIC:
+                randomIndex = totalepicKnivesCount % 1000;
+
+                for (int i = 0; i < epicBoss.Count; i++)
+                {
+                    if (epicBoss[i].ballSpecificData.isLocked && i == randomIndex)
+                    {
+                        return epicBoss[i];
+                    }
+                }
+                break;
+            case KnifeSelectionType.RARE:
+                randomIndex = totalrareKnivesCount % 1000;
+
+                for (int i = 0; i < rareBoss.Count; i++)
+                {
+                    if (rareBoss[i].ballSpecificData.isLocked && i == randomIndex)
+                    {
+                        return rareBoss[i];
+                    }
+                }
+                break;
+            case KnifeSelectionType.SECRET:
+                randomIndex = totalsecretKnivesCount % 1000;
+
+                for (int i = 0; i < rareBoss.Count; i++)
+                {
+                    if (rareBoss[i].ballSpecificData.isLocked && i == randomIndex)
+                    {
+                        return rareBoss[i];
+                    }
+                }
+                break;
+            default:
+                break;
+        }
+   
+        return null;
+    }
+    public BossItemData GetKnifeByID(int id)
+    {
+        BossItemData knife;
+        if (BossItemDatasDictionary.TryGetValue(id, out knife))
+        {
+            return knife;
+        }
+        else
+        {
+            print("Item not found in dictionary");
+        }
+        // Reached only on a miss, when knife is null, so this branch does not run.
+        if (knife != null)
+        {
+            print("returning object id " + knife.ballSpecificData.ballID);
+        }
+        return knife;
+    }
+
+    void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+        }
+
+        BossItemDatasDictionary = new Dictionary<int, BossItemData>();
+        AddKnivesListToDictionary(commonBoss);
+        AddKnivesListToDictionary(epicBoss);
+        AddKnivesListToDictionary(rareBoss);
+        // Secret bosses join the dictionary only when enabled, so they are invisible to lookups
+        // and counts otherwise.
+        if (useSecretBosses)
+        {
+            AddKnivesListToDictionary(secretBoss);
+        }
+    }
+
+    public void AddKnivesListToDictionary(List<BossItemData> knivesList)
+    {
+        foreach (var customBoss in knivesList)
+        {
+
+            // Add throws if two bosses share a ballID, even across rarities.
+            BossItemDatasDictionary.Add(customBoss.ballSpecificData.ballID, customBoss);
+        }
+    }
+    void Start()
+    {
+
+        // Counts are read in Start, after Awake has built the dictionary.
+        totalCommonKnivesCount = commonBoss.Count;
+        totalepicKnivesCount = epicBoss.Count;
+        totalrareKnivesCount = rareBoss.Count;
+        totalsecretKnivesCount = secretBoss.Count;
+
+    }
+    /// <summary>
+    /// Rebuilds IDs by rarity band: common from 0, epic from 10, rare from 100, secret from 200. A
+    /// band with more than its gap (for example 11 epic bosses) overlaps the next band. The save
+    /// lists must be at least as long as the item lists, or indexing throws.
+    /// </summary>
+    public void UpdateIDS()
+    {
+        for (int i = 0; i < commonBoss.Count; i++)
+        {
+            commonBoss[i].ballSpecificData.ballID = i ;
+            bossPersistentData.commonBossDataList[i].ID = i;
+
+        }
+        for (int i = 0; i < epicBoss.Count; i++)
+        {
+            epicBoss[i].ballSpecificData.ballID = i + 10;
+            bossPersistentData.epicBossDataList[i].ID = i + 10;
+        }
+        for (int i = 0; i < rareBoss.Count; i++)
+        {
+            rareBoss[i].ballSpecificData.ballID = i + 100;
+            bossPersistentData.rareBossDataList[i].ID = i + 100;
+        }
+        if (useSecretBosses)
+        {
+            for (int i = 0; i < secretBoss.Count; i++)
+            {
+                secretBoss[i].ballSpecificData.ballID = i + 200;
+                bossPersistentData.secretBossDataList[i].ID = i + 200;
+
+            }
+        }
+
+
+    }
+    /// <summary>
+    /// Applies the fixed speed tuning per behaviour type to common, epic and rare bosses; secret
+    /// bosses keep their own values.
+    /// </summary>
+    public void UpdateSpeed()
+    {
+
+
+        foreach (BossItemData boss in commonBoss)
+        {
+
+            switch (boss.ballSpecificData.bossBallType)
+            {
+                // SIMPLEROTATE only sets the multiplier and keeps the other timings as they are.
+                case BossBallType.SIMPLEROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    break;
+                case BossBallType.SLOWONEDIRECTIONAL:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 6f;
+                    boss.ballSpecificData.slowDownTime = 1f;
+                    boss.ballSpecificData.fastSpeedTime = 1.5f;
+                    break;
+                case BossBallType.HIDEANDSEEK:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 4f;
+                    boss.ballSpecificData.slowDownTime = 1.2f;
+                    boss.ballSpecificData.fastSpeedTime = 1.7f;
+                    break;
+                case BossBallType.RANDOMROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 0.8f;
+                    boss.ballSpecificData.slowDownSpeedDivider = 6f;
+                    boss.ballSpecificData.slowDownTime = 0.6f;
+                    boss.ballSpecificData.fastSpeedTime = 1.3f;
+                    break;
+                case BossBallType.SELFROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 4f;
+                    boss.ballSpecificData.slowDownTime = 1f;
+                    boss.ballSpecificData.fastSpeedTime = 1.4f;
+                    break;
+                case BossBallType.NONE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 4f;
+                    boss.ballSpecificData.slowDownTime = 1f;
+                    boss.ballSpecificData.fastSpeedTime = 1.5f;
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        foreach (BossItemData boss in epicBoss)
+        {
+            switch (boss.ballSpecificData.bossBallType)
+            {
+                case BossBallType.SIMPLEROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    break;
+                case BossBallType.SLOWONEDIRECTIONAL:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 0.8f;
+                    boss.ballSpecificData.slowDownSpeedDivider = 8f;
+                    boss.ballSpecificData.slowDownTime = 0.7f;
+                    boss.ballSpecificData.fastSpeedTime = 1.5f;
+                    break;
+                case BossBallType.HIDEANDSEEK:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 0.7f;
+                    boss.ballSpecificData.slowDownSpeedDivider = 8f;
+                    boss.ballSpecificData.slowDownTime = 0.5f;
+                    boss.ballSpecificData.fastSpeedTime = 0.65f;
+                    break;
+                case BossBallType.RANDOMROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 0.8f;
+                    boss.ballSpecificData.slowDownSpeedDivider = 6f;
+                    boss.ballSpecificData.slowDownTime = 0.3f;
+                    boss.ballSpecificData.fastSpeedTime = 0.4f;
+                    break;
+                case BossBallType.SELFROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 4f;
+                    boss.ballSpecificData.slowDownTime = 1f;
+                    boss.ballSpecificData.fastSpeedTime = 1f;
+                    break;
+                case BossBallType.NONE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 4f;
+                    boss.ballSpecificData.slowDownTime = 0.2f;
+                    boss.ballSpecificData.fastSpeedTime = 0.75f;
+                    break;
+                default:
+                    break;
+            }
+        }
+        foreach (BossItemData boss in rareBoss)
+        {
+            switch (boss.ballSpecificData.bossBallType)
+            {
+                case BossBallType.SIMPLEROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    break;
+                case BossBallType.SLOWONEDIRECTIONAL:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 0.8f;
+                    boss.ballSpecificData.slowDownSpeedDivider = 8f;
+                    boss.ballSpecificData.slowDownTime = 0.7f;
+                    boss.ballSpecificData.fastSpeedTime = 1.5f;
+                    break;
+                case BossBallType.HIDEANDSEEK:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 0.7f;
+                    boss.ballSpecificData.slowDownSpeedDivider = 8f;
+                    boss.ballSpecificData.slowDownTime = 0.5f;
+                    boss.ballSpecificData.fastSpeedTime = 0.65f;
+                    break;
+                case BossBallType.RANDOMROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 0.8f;
+                    boss.ballSpecificData.slowDownSpeedDivider = 6f;
+                    boss.ballSpecificData.slowDownTime = 0.3f;
+                    boss.ballSpecificData.fastSpeedTime = 0.4f;
+                    break;
+                case BossBallType.SELFROTATE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 4f;
+                    boss.ballSpecificData.slowDownTime = 1f;
+                    boss.ballSpecificData.fastSpeedTime = 1f;
+                    break;
+                case BossBallType.NONE:
+                    boss.ballSpecificData.rotationSpeedMultiplier = 1;
+                    boss.ballSpecificData.slowDownSpeedDivider = 4f;
+                    boss.ballSpecificData.slowDownTime = 0.2f;
+                    boss.ballSpecificData.fastSpeedTime = 0.75f;
+                    break;
+                default:
+                    break;
+            }
+        }
+        
+    }
+    /// <summary>
+    /// Assigns the sprite before activating the object, so it never shows a stale sprite.
+    /// </summary>
+    public void ShowBossSprite(SpriteRenderer image, BOSS_Sprite_Type spriteType)
+    {
+        image.sprite = bossReactionSprites.GetRandomSprite(spriteType);
+
+        image.gameObject.SetActive(true);
+    }
+    /// <summary>
+    /// Changes only the saved status list; the in-memory isLocked flag is not cleared here and
+    /// SaveData must be called to persist it.
+    /// </summary>
+    public void UnlockBoss(BossItemData bossItemData)
+    {
+        bossPersistentData.UnlockItem(bossItemData);
+    }
+    public void LoadData()
+    {
+        // A missing file gives null; the current inspector data is then saved as the first save.
+        BossSerializableData gdFound = SaveGame.Load<BossSerializableData>(GlobalStringsContainer.BOSSCONTAINERFILE);
+
+
+        if (gdFound != null)
+        {
+            bossPersistentData = gdFound;
+            print("Cbosses after load  : " + bossPersistentData.commonBossDataList.Count);
+            PopulateList(commonBoss, bossPersistentData.commonBossDataList);
+            PopulateList(epicBoss, bossPersistentData.epicBossDataList);
+            PopulateList(rareBoss, bossPersistentData.rareBossDataList);
+            if (useSecretBosses)
+            {
+                PopulateList(secretBoss, bossPersistentData.secretBossDataList);
+            }
+        }
+        else
+        {
+
+
+            SaveData();
+            print("file not found");
+        }
+
+
+        //Fire the Event
+        if (eventMaster.bossDataLoadedEvent != null)
+        {
+            eventMaster.bossDataLoadedEvent.Invoke();
+        }
+    }
+    /// <summary>
+    /// Copies saved flags by position, not by ID, so saved lists must be in the same order and at
+    /// least as long as the item lists.
+    /// </summary>
+    void PopulateList(List<BossItemData> listToPopulate, List<BossLockedStatus> newList)
+    {
+        for (int i = 0; i < listToPopulate.Count; i++)
+        {
+            listToPopulate[i].ballSpecificData.isLocked = newList[i].isLocked;
+            listToPopulate[i].ballSpecificData.isSelected = newList[i].isSelected;
+
+        }
+    }
+    public void SaveData()
+    {
+        SaveGame.Save<BossSerializableData>(GlobalStringsContainer.BOSSCONTAINERFILE, bossPersistentData);
+    }
+}
+[System.Serializable]
+public class BossItemData
+{
+    public BossSelectionType bossType;
+    public SecretBossData secretBossData;
+    public BallSpecificData  ballSpecificData;
+   
+}
+[System.Serializable]
+public class BallSpecificData
+{
+    public int ballID;
+    public BossBallType bossBallType = BossBallType.NONE;
+    public int healthCount = 2;
+    public string ballName = "Boss";
+    public bool isLocked = true;
+    public bool isSelected;
+    public Sprite fullBallSprite;
+    public Sprite sprite1;
+    public Sprite sprite2;
+    public float rotationSpeedMultiplier = 1f;
+    public float slowDownTime = .5f;
+    public float fastSpeedTime = .7f;
+    public float slowDownSpeedDivider = .3f;
+}
+[System.Serializable]
+public class SecretBossData
+{
+    public BossUnlockingRequirement bossUnlockingRequirement = BossUnlockingRequirement.COMPLETETROPHIES;
+    public string secretBossUnlockingReqText = "Play 25 games to meet this boss";
+    public int unlockingProgress = 0;
+    public int requiredProgress = 5;
+}
+[System.Serializable]
+public class BossSerializableData
+{
+    public List<BossLockedStatus> commonBossDataList;
+    public List<BossLockedStatus> epicBossDataList;
+    public List<BossLockedStatus> rareBossDataList;
+    public List<BossLockedStatus> secretBossDataList;
+
+    /// <summary>
+    /// Unlocks by ID within the list for the boss's rarity; an ID absent from that list changes
+    /// nothing.
+    /// </summary>
+    public void UnlockItem(BossItemData bossItemData)
+    {
+        switch (bossItemData.bossType)
+        {
+            case BossSelectionType.COMMON:
+                UnlockItemFromList(commonBossDataList, bossItemData.ballSpecificData.ballID);
+                break;
+            case BossSelectionType.EPIC:
+                UnlockItemFromList(epicBossDataList, bossItemData.ballSpecificData.ballID);
+                break;
+            case BossSelectionType.RARE:
+                UnlockItemFromList(rareBossDataList, bossItemData.ballSpecificData.ballID);
+                break;
+            case BossSelectionType.SECRET:
+                UnlockItemFromList(secretBossDataList, bossItemData.ballSpecificData.ballID);
+                break;
+            default:
+                break;
+        }
+       
+       
+    }
+    void UnlockItemFromList(List<BossLockedStatus> bossList,int id)
+    {
+        for (int i = 0; i < bossList.Count; i++)
+        {
+            if (bossList[i] != null && bossList[i].ID == id)
+            {
+                bossList[i].Unlock();
+            }
+        }
+    }
+}
+[System.Serializable]
+public class BossLockedStatus
+{
+    public int ID;
+    public bool isLocked = true;
+    public bool isSelected;
+
+    /// <summary>
+    /// Unlocking also marks the item selected.
+    /// </summary>
+    public void Unlock()
+    {
+        isLocked = false;
+        isSelected = true;
+    }
+}

@@ -1,0 +1,524 @@
+using DG.Tweening;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Boss selection screen: it builds the cells per rarity, shows the selected boss, handles unlocks
+/// and runs the reward that unlocks a secret knife for every eight discovered bosses.
+/// </summary>
+public class BossSelection : MonoBehaviour
+{
+    public static BossSelection instance;
+    public bool spawnSecretBosses;
+    public Color unlockedColor = Color.white;
+    public Color commonKnifeColor;
+    public Color epicKnifeColor;
+    public Color rareKnifeColor;
+    public Color secretKnifeColor;
+    [Space(20)]
+    public BossItem BossItemPrefab;
+    public Transform commonKnivesParent;
+    public Transform epicKnivesParent;
+    public Transform rareKnivesParent;
+    public Transform secretKnivesParent;
+    public Text knifeNameText;
+    public Image knifeImage;
+    public Image kinfeBGImage;
+    public Sprite lockedSprite;
+    public Button unlockKnifeButton;
+    private int unlockedBosses;
+    [Space(10)]
+    public GameObject unlockknifeUI;
+    public float timeBeforeUnlocking = 5f;
+    [Space(10)]
+    public GameObject knifeUnlockedUI;
+    public List<Sprite> KnifeDummySprites;
+    public Text unlockingKnifeText;
+    public Image unlockingKnifeImage;
+    [Space(10)]
+    public GameObject[] bossHealthImages;
+
+
+    //Social Button Vars
+    public List<KnifeItemData> secretKnifesToUnlock;
+    public Image currentKnifeToUnlockImage;
+    public GameObject claimRewardUI;
+    public Button claimRewardButton;
+    public Image notificationImage;
+    public Text bossKilledText;
+    private int unlockRequiredToClaim = 8;
+    private int currentKnifeToUnlockIndex;
+    private DOTweenAnimation claimButtonTween;
+
+    private List<BossItemData> commonKnives;
+    private List<BossItemData> epicKnives;
+    private List<BossItemData> rareKnives;
+    private List<BossItemData> secretKnives;
+    private List<BossItem> instantiatedKnives;
+    private BossItem currentItem;
+    private BossItem previousItem;
+
+    private EventMaster eventMaster;
+
+
+    private void OnEnable()
+    {
+        eventMaster = GameObject.FindGameObjectWithTag(GlobalStringsContainer.GAMECONTROLLER).GetComponent<EventMaster>();
+        eventMaster.bossButtonClickedEvent += BossButtonClicked;
+        eventMaster.secretBossUnlocked += UnlockSecretBossByID;
+        eventMaster.bossDefeatedEvent += UnlockNormalBossByName;
+        eventMaster.bossDataLoadedEvent += PopulateView;
+    }
+
+    private void OnDisable()
+    {
+        eventMaster.bossButtonClickedEvent -= BossButtonClicked;
+        eventMaster.secretBossUnlocked -= UnlockSecretBossByID;
+        eventMaster.bossDefeatedEvent -= UnlockNormalBossByName;
+        eventMaster.bossDataLoadedEvent -= PopulateView;
+    }
+
+    /// <summary>
+    /// Only the first instance is kept as the static instance; a later one still works through its
+    /// own events.
+    /// </summary>
+    private void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+        }
+
+        claimButtonTween = claimRewardButton.GetComponent<DOTweenAnimation>();
+    }
+
+
+    /// <summary>
+    /// This runs only when boss data is loaded, so the containers must be filled by then. At least
+    /// one secret knife and one spawned boss are required, or the indexing below throws.
+    /// </summary>
+    private void PopulateView()
+    {
+        unlockedBosses = BossContainer.instance.GetAllUnlockedKnivesCount();
+        secretKnifesToUnlock = KnifeContainer.instance.GetAllKnivesByType(KnifeSelectionType.SECRET);
+        currentKnifeToUnlockImage.sprite = secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeSprite;
+        // The starting counter shows the raw unlocked total, while UpdateUnlockedBosses later
+        // divides it by the reward index.
+        bossKilledText.text = unlockedBosses.ToString() + "/" + unlockRequiredToClaim.ToString();
+
+        instantiatedKnives = new List<BossItem>();
+        commonKnives = BossContainer.instance.commonBoss;
+        epicKnives = BossContainer.instance.epicBoss;
+        rareKnives = BossContainer.instance.rareBoss;
+        secretKnives = BossContainer.instance.secretBoss;
+
+        PopulateKnivesView(commonKnives, commonKnivesParent);
+        PopulateKnivesView(epicKnives, epicKnivesParent);
+        PopulateKnivesView(rareKnives, rareKnivesParent);
+
+        if (spawnSecretBosses)
+        {
+            PopulateKnivesView(secretKnives, secretKnivesParent);
+        }
+        else
+        {
+            secretKnivesParent.parent.gameObject.SetActive(false);
+        }
+
+        // Selecting the first cell fills the detail panel and sets previousItem, so the later
+        // outline handling has a base.
+        instantiatedKnives[0].BossButtonClicked();
+    }
+
+    private void BossButtonClicked(BossItem clickedKnifeItem)
+    {
+        currentItem = clickedKnifeItem;
+
+        //if previous is not assigned, assign it here.
+        if (previousItem == null)
+        {
+            previousItem = currentItem;
+        }
+        //if the previous is not null and the current is not equal to previous, then previous disable and assign it.
+        else if (previousItem != null && previousItem != currentItem)
+        {
+            previousItem.DisableItem();
+            previousItem = currentItem;
+        }
+
+        //if item is not locked
+        if (!clickedKnifeItem.knifeData.ballSpecificData.isLocked)
+        {
+            knifeNameText.text = currentItem.knifeName;
+
+            // Health icons are shown up to healthCount. For example, healthCount 3 lights icons 0
+            // to 2 and hides the rest.
+            for (int i = 0; i < bossHealthImages.Length; i++)
+            {
+                bossHealthImages[i].SetActive(i < currentItem.knifeData.ballSpecificData.healthCount);
+            }
+
+            knifeImage.sprite = currentItem.knifeSprite;
+            knifeImage.color = unlockedColor;
+        }
+        else //if item is locked
+        {
+            if (clickedKnifeItem.knifeData.bossType == BossSelectionType.SECRET)
+            {
+                knifeNameText.text = clickedKnifeItem.knifeData.secretBossData.secretBossUnlockingReqText;
+            }
+            else
+            {
+                knifeNameText.text = string.Empty;
+            }
+
+            for (int i = 0; i < bossHealthImages.Length; i++)
+            {
+                bossHealthImages[i].SetActive(false);
+            }
+
+            // For a locked boss the rarity colour below overwrites this black tint, so black stays
+            // only for types outside the switch.
+            knifeImage.color = Color.black;
+            knifeImage.sprite = lockedSprite;
+
+            switch (currentItem.knifeType)
+            {
+                case BossSelectionType.COMMON:
+                    knifeImage.color = commonKnifeColor;
+                    break;
+                case BossSelectionType.EPIC:
+                    knifeImage.color = epicKnifeColor;
+                    break;
+                case BossSelectionType.RARE:
+                    knifeImage.color = rareKnifeColor;
+                    break;
+                case BossSelectionType.SECRET:
+                    knifeImage.color = secretKnifeColor;
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        // The background takes the rarity colour whether the boss is locked or not.
+        switch (currentItem.knifeType) //sınıfın renkleri
+        {
+            case BossSelectionType.COMMON:
+                kinfeBGImage.color = commonKnifeColor;
+                break;
+            case BossSelectionType.EPIC:
+                kinfeBGImage.color = epicKnifeColor;
+                break;
+            case BossSelectionType.RARE:
+                kinfeBGImage.color = rareKnifeColor;
+                break;
+            case BossSelectionType.SECRET:
+                kinfeBGImage.color = secretKnifeColor;
+                break;
+            default:
+                break;
+        }
+    }
+
+    private void PopulateKnivesView(List<BossItemData> kniveListToPopulate, Transform knivesParent)
+    {
+        for (int i = 0; i < kniveListToPopulate.Count; i++)
+        {
+            // The z position is zeroed after parenting, so a cell under a canvas with depth still
+            // lies flat in the layout.
+            BossItem tempKnifeItem = Instantiate(BossItemPrefab, Vector3.zero, Quaternion.identity, knivesParent);
+            tempKnifeItem.gameObject.transform.localPosition = new Vector3(tempKnifeItem.gameObject.transform.localPosition.x, tempKnifeItem.gameObject.transform.localPosition.y, 0f); ;
+            tempKnifeItem.SetBossItemData(kniveListToPopulate[i]);
+            UpdateKnifeImages(tempKnifeItem);
+            instantiatedKnives.Add(tempKnifeItem);
+        }
+
+    }
+
+    private void UpdateKnifeImages(BossItem knife)
+    {
+        if (!knife.isLocked)
+        {
+            knife.knifeImage.sprite = knife.knifeData.ballSpecificData.fullBallSprite;
+        }
+
+        // Besides the cell, this also tints the shared detail image, so building the grid leaves
+        // it in the colour of the last cell made.
+        switch (knife.knifeType)
+        {
+            case BossSelectionType.COMMON:
+                knifeImage.color = !knife.isLocked ? unlockedColor : commonKnifeColor;
+                knife.knifeImage.color = !knife.isLocked ? unlockedColor : commonKnifeColor;
+                break;
+            case BossSelectionType.EPIC:
+                knifeImage.color = !knife.isLocked ? unlockedColor : epicKnifeColor;
+                knife.knifeImage.color = !knife.isLocked ? unlockedColor : epicKnifeColor;
+                break;
+            case BossSelectionType.RARE:
+                knifeImage.color = !knife.isLocked ? unlockedColor : rareKnifeColor;
+                knife.knifeImage.color = !knife.isLocked ? unlockedColor : rareKnifeColor;
+                break;
+            case BossSelectionType.SECRET:
+                knifeImage.color = !knife.isLocked ? unlockedColor : secretKnifeColor;
+                knife.knifeImage.color = !knife.isLocked ? unlockedColor : secretKnifeColor;
+                break;
+            default:
+                break;
+        }
+    }
+
+
+    public void UnlockKnife()
+    {
+        // The unlock roulette starts whether or not the 500 coins could be paid.
+        if (PlayerPrefManager.Coins >= 500)
+        {
+            PlayerPrefManager.Coins -= 500;
+            EconomyManager.instance.UpdateCoinsText();
+        }
+
+        unlockknifeUI.gameObject.SetActive(true);
+        StartCoroutine(UnlockRandomKnifeRoutine(timeBeforeUnlocking));
+    }
+
+    IEnumerator UnlockRandomKnifeRoutine(float unlockingTime)
+    {
+        float elapsedTime = 0f;
+        // deltaTime is added once per 0.2 s wait, not the real time passed, so the roulette runs
+        // much longer than unlockingTime.
+        while (elapsedTime < unlockingTime)
+        {
+            elapsedTime += Time.deltaTime;
+            SwitchTextAndImages(Random.Range(0, 3));
+            yield return new WaitForSeconds(0.2f);
+        }
+
+        // The boss is drawn only after the roulette. currentItem keeps its earlier value if no
+        // cell carries the drawn ID.
+        BossItemData unlockedBoss = BossContainer.instance.GetRandomBoss();
+        unlockingKnifeText.text = unlockedBoss.ballSpecificData.ballName;
+        unlockingKnifeImage.sprite = unlockedBoss.ballSpecificData.fullBallSprite;
+
+        switch (unlockedBoss.bossType)
+        {
+            case BossSelectionType.COMMON:
+                unlockingKnifeText.color = commonKnifeColor;
+                unlockingKnifeImage.color = commonKnifeColor;
+                break;
+            case BossSelectionType.EPIC:
+                unlockingKnifeText.color = epicKnifeColor;
+                unlockingKnifeImage.color = epicKnifeColor;
+                break;
+            case BossSelectionType.RARE:
+                unlockingKnifeText.color = rareKnifeColor;
+                unlockingKnifeImage.color = rareKnifeColor;
+                break;
+            default:
+                break;
+        }
+        unlockedBoss.ballSpecificData.isLocked = false;
+        unlockedBoss.ballSpecificData.isSelected = true;
+        foreach (BossItem knife in instantiatedKnives)
+        {
+            if (knife.knifeID == unlockedBoss.ballSpecificData.ballID)
+            {
+                currentItem = knife;
+            }
+        }
+        currentItem.isLocked = false;
+        currentItem.isSelected = true;
+        currentItem.SetBossItemData(unlockedBoss);
+
+        knifeUnlockedUI.SetActive(true);
+
+        eventMaster.unlockBossEvent?.Invoke();
+    }
+
+
+    /// <summary>
+    /// Runs when a cell reports its secret goal met. The boss data is marked unlocked and selected,
+    /// and the matching cell is refreshed and selected.
+    /// </summary>
+    public void UnlockSecretBossByID(int id)
+    {
+        BossItemData tempKnifeData = BossContainer.instance.GetKnifeByID(id);
+        switch (tempKnifeData.bossType)
+        {
+            case BossSelectionType.COMMON:
+                unlockingKnifeText.color = commonKnifeColor;
+                unlockingKnifeImage.color = commonKnifeColor;
+                break;
+            case BossSelectionType.EPIC:
+                unlockingKnifeText.color = epicKnifeColor;
+                unlockingKnifeImage.color = epicKnifeColor;
+                break;
+            case BossSelectionType.RARE:
+                unlockingKnifeText.color = rareKnifeColor;
+                unlockingKnifeImage.color = rareKnifeColor;
+                break;
+            default:
+                break;
+        }
+
+        tempKnifeData.ballSpecificData.isLocked = false;
+        tempKnifeData.ballSpecificData.isSelected = true;
+        foreach (BossItem knife in instantiatedKnives)
+        {
+            if (knife.knifeID == tempKnifeData.ballSpecificData.ballID)
+            {
+                currentItem = knife;
+            }
+        }
+        currentItem.isLocked = false;
+        currentItem.isSelected = true;
+        currentItem.SetBossItemData(tempKnifeData);
+        currentItem.BossButtonClicked();
+        UpdateKnifeImages(currentItem);
+        UpdateUnlockedBosses();
+    }
+
+    /// <summary>
+    /// Runs when a boss is defeated in play. The ID comes from the BossBall component on the
+    /// defeated object, which must have one.
+    /// </summary>
+    public void UnlockNormalBossByName(GameObject bossBall)
+    {
+        BossItemData tempKnifeData = BossContainer.instance.GetKnifeByID(bossBall.GetComponent<BossBall>().ballID);
+        switch (tempKnifeData.bossType)
+        {
+            case BossSelectionType.COMMON:
+                unlockingKnifeText.color = commonKnifeColor;
+                unlockingKnifeImage.color = commonKnifeColor;
+                break;
+            case BossSelectionType.EPIC:
+                unlockingKnifeText.color = epicKnifeColor;
+                unlockingKnifeImage.color = epicKnifeColor;
+                break;
+            case BossSelectionType.RARE:
+                unlockingKnifeText.color = rareKnifeColor;
+                unlockingKnifeImage.color = rareKnifeColor;
+                break;
+            default:
+                break;
+        }
+
+        tempKnifeData.ballSpecificData.isLocked = false;
+        tempKnifeData.ballSpecificData.isSelected = true;
+        foreach (BossItem knife in instantiatedKnives)
+        {
+            if (knife.knifeID == tempKnifeData.ballSpecificData.ballID)
+            {
+                currentItem = knife;
+            }
+        }
+        currentItem.isLocked = false;
+        currentItem.isSelected = true;
+        currentItem.SetBossItemData(tempKnifeData);
+        currentItem.BossButtonClicked();
+        UpdateKnifeImages(currentItem);
+        UpdateUnlockedBosses();
+        // Only this path also tells BossContainer to unlock the boss.
+        BossContainer.instance.UnlockBoss(currentItem.knifeData);
+    }
+
+    public void UseKnife()
+    {
+        unlockknifeUI.SetActive(false);
+        currentItem.BossButtonClicked();
+        UpdateKnifeImages(currentItem);
+    }
+
+    public void WatchVideoToGetCoins()
+    {
+        EconomyManager.instance.AddToCoins(50);
+    }
+
+    private void SwitchTextAndImages(int index)
+    {
+        switch (index)
+        {
+            case 0:
+                unlockingKnifeText.text = "COMMON";
+                unlockingKnifeImage.sprite = KnifeDummySprites[Random.Range(0, KnifeDummySprites.Count)];
+                unlockingKnifeText.color = commonKnifeColor;
+                unlockingKnifeImage.color = commonKnifeColor;
+                break;
+            case 1:
+                unlockingKnifeText.text = "EPIC";
+                unlockingKnifeImage.sprite = KnifeDummySprites[Random.Range(0, KnifeDummySprites.Count)];
+                unlockingKnifeText.color = epicKnifeColor;
+                unlockingKnifeImage.color = epicKnifeColor;
+                break;
+            case 2:
+                unlockingKnifeText.text = "RARE";
+                unlockingKnifeImage.sprite = KnifeDummySprites[Random.Range(0, KnifeDummySprites.Count)];
+                unlockingKnifeText.color = rareKnifeColor;
+                unlockingKnifeImage.color = rareKnifeColor;
+                break;
+            default:
+                break;
+        }
+    }
+
+
+    //Social Button Functions
+
+    private void UpdateUnlockedBosses()
+    {
+        unlockedBosses = BossContainer.instance.GetAllUnlockedKnivesCount();
+
+        print("UB" + unlockedBosses);
+        // The reward unlocks when the total divided by (index+1) is exactly 8. For example, at
+        // index 1 a total of 16 or 17 gives 8. Integer division makes each band as wide as
+        // index+1.
+        if (unlockedBosses / (currentKnifeToUnlockIndex + 1) == unlockRequiredToClaim)
+        {
+            claimRewardButton.interactable = true;
+            claimButtonTween.DOPlay();
+            notificationImage.gameObject.SetActive(true);
+        }
+
+        // Listeners get the raw unlocked total, not the per-reward count shown on screen.
+        eventMaster.bossesDiscoveredEvent?.Invoke(unlockedBosses);
+        bossKilledText.text = (unlockedBosses / (currentKnifeToUnlockIndex + 1)).ToString() + "/" + unlockRequiredToClaim.ToString();
+    }
+
+    public void UnlockRandomBosses(int bossCountToUnlock)
+    {
+        List<BossItemData> unlockedBosses = BossContainer.instance.UnlockAndGetBosses(bossCountToUnlock);
+
+        foreach (BossItemData knifeData in unlockedBosses)
+        {
+            print(knifeData.ballSpecificData.ballName + "Unlocked: " + knifeData.ballSpecificData.isLocked);
+        }
+
+        UpdateUnlockedBosses();
+    }
+
+    /// <summary>
+    /// Claiming unlocks the current secret knife and moves on to the next. Once every secret knife
+    /// is claimed the reward UI is hidden for good.
+    /// </summary>
+    public void ClaimReward()
+    {
+        claimRewardButton.interactable = false;
+        claimButtonTween.DOPause();
+        notificationImage.gameObject.SetActive(false);
+
+        KnifeSelection.instance.UnlockKnifeByID(secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeID);
+        // Only the displayed counter resets. The next check divides the container total again.
+        unlockedBosses = 0;
+        bossKilledText.text = unlockedBosses.ToString() + "/" + unlockRequiredToClaim.ToString();
+        currentKnifeToUnlockImage.sprite = secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeSprite;
+        currentKnifeToUnlockIndex++;
+
+        if (currentKnifeToUnlockIndex == secretKnifesToUnlock.Count)
+        {
+            claimRewardUI.SetActive(false);
+            claimRewardButton.gameObject.SetActive(false);
+        }
+    }
+}
