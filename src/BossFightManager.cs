@@ -121,7 +121,7 @@ public class BossFightManager : MonoBehaviour
 		{
 			if (bossKnife != null)
 			{
-				HelperClass.SetLayerTo(bossKnife, GlobalStringsContainer.IGNORECOLLISIONLayer, setChildren: true);
+				HelperClass.SetLayerTo(bossKnife, GlobalStringsContainer.IGNORECOLLISIONLayer, changeChildren: true);
 			}
 		}
 		if (bossBall != null)
@@ -140,7 +140,7 @@ public class BossFightManager : MonoBehaviour
 		{
 			if (bossKnife != null)
 			{
-				HelperClass.SetLayerTo(bossKnife, GlobalStringsContainer.UILayer, setChildren: true);
+				HelperClass.SetLayerTo(bossKnife, GlobalStringsContainer.UILayer, changeChildren: true);
 			}
 		}
 		if (bossBall != null)

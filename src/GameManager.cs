@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Singleton that runs the level flow: speed ramp, score, the failure sequence with revive offers,
@@ -274,7 +273,7 @@ public class GameManager : MonoBehaviour
 	private void Revive()
 	{
 		playerData.ResetPlayerPosition();
-		UIManager.instance.levelUI.EnableLevelUI(setState: true);
+		UIManager.instance.levelUI.EnableLevelUI(enable: true);
 		UIManager.instance.panelsUI.victoryParticles.SetActive(value: false);
 		UIManager.instance.panelsUI.revivePanel.SetActive(value: false);
 		player.GetComponent<Knife>().canFire = true;

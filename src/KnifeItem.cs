@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using KnnifeUnlockingRequirement = SecretKnifeUnlocker.KnnifeUnlockingRequirement;
 
 /// <summary>
 /// One selectable knife entry in the menu; it raises secretKnifeUnlocked when a secret knife's

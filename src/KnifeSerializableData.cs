@@ -62,5 +62,7 @@ public class KnifeLockedStatus
 
     public void Unlock()
     {
+        isLocked = false;
+        isSelected = true;
     }
 }

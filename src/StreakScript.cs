@@ -1,4 +1,3 @@
-using BayatGames.SaveGameFree.Examples;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;

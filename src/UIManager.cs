@@ -166,6 +166,10 @@ public class PanelsUI
     public Text levelCompleteStageText;
 }
 [System.Serializable]
+public class TestingUI
+{
+}
+[System.Serializable]
 public class BossFightUI
 {
     public Image[] bossHealthImages;
