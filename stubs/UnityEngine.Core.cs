@@ -239,7 +239,8 @@ namespace UnityEngine
             Log("error: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
-        internal static void Guard(Action action)
+        /// <summary>Runs what the host does for the player (a click, a toggle) as the engine runs a callback.</summary>
+        public static void Guard(Action action)
         {
             try { action(); }
             catch (Exception e) { Report(e); }
