@@ -193,6 +193,7 @@ public class BossFightManager : MonoBehaviour
 	private void StartBossFight()
 	{
 		bossFightStarted = true;
+		isKnifeFired = false;
 		Invoke("StartFight", waitTimeBeforeStartingFight);
 	}
 

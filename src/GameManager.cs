@@ -376,9 +376,8 @@ public class GameManager : MonoBehaviour
 		UIManager.instance.panelsUI.gameplayUI.SetActive(value: false);
 		UIManager.instance.panelsUI.homeUI.SetActive(value: true);
 		UIManager.instance.panelsUI.mainMenuPanel.SetActive(value: true);
-		// Only a failed level needs its player and level state reset; after a finished final level
-		// that state is left as is.
-		if (levelManager.levelInfo.isLevelFailed)
+		// A failed level and a finished final level both need their player and level state reset.
+		if (levelManager.levelInfo.isLevelFailed || levelManager.levelInfo.levelNumber >= levelManager.levelInfo.totalLevels)
 		{
 			Time.timeScale = 1f;
 			playerData.ResetPlayerPosition();

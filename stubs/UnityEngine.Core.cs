@@ -31,6 +31,7 @@ namespace UnityEngine
         internal static bool mouseDown;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static string pendingScene;
+        static int pendingSceneFrame;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -53,7 +54,12 @@ namespace UnityEngine
                 if (root.activeInHierarchy) Activate(root);
         }
 
-        internal static void RequestScene(string name) { pendingScene = name; }
+        /// <summary>The scene loads for a frame, then replaces this one at the end of the next.</summary>
+        internal static void RequestScene(string name)
+        {
+            pendingScene = name;
+            pendingSceneFrame = FrameCount + 1;
+        }
 
         /// <summary>The mouse button goes down for the next frame.</summary>
         public static void Tap() { mouseDown = true; }
@@ -105,7 +111,7 @@ namespace UnityEngine
                 }
             Input.buttonDown = false;
 
-            if (pendingScene != null)
+            if (pendingScene != null && FrameCount >= pendingSceneFrame)
             {
                 string name = pendingScene;
                 pendingScene = null;

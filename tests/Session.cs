@@ -53,3 +53,29 @@ public sealed class Session
 
     public static GameObject Named(string name) => Engine.Objects.First(o => o.name == name);
 }
+
+public static class Play
+{
+    public static LevelInfo Level => GameManager.instance.levelManager.levelInfo;
+
+    /// <summary>Slices every ball of the wave on screen, a throw each, then lets the next wave come.</summary>
+    public static void ClearWave(this Session session)
+    {
+        int balls = Session.Live<SimpleBall>().Length;
+        for (int i = 0; i < balls; i++) session.Run("throw hit", "wait 0.2");
+        session.Run("wait 1");
+    }
+
+    /// <summary>From the start of a stage, clears its waves and waits for the boss fight to begin.</summary>
+    public static BossBall ReachBoss(this Session session)
+    {
+        foreach (int[] wave in Catalogue.Stages[Level.levelNumber - 1]) session.ClearWave();
+        session.Run("wait 5.5");
+        return Session.One<BossBall>();
+    }
+
+    public static void DefeatBoss(this Session session, BossBall boss)
+    {
+        for (int i = 0; i < boss.bossItemData.ballSpecificData.healthCount; i++) session.Run("throw boss", "wait 0.2");
+    }
+}
