@@ -67,8 +67,8 @@ public static class Catalogue
         container.rareKnives = new List<KnifeItemData> { Knife(KnifeSelectionType.RARE, 100, "Ice Dagger"), Knife(KnifeSelectionType.RARE, 101, "Fire Dagger") };
         container.secretKnives = new List<KnifeItemData>
         {
-            SecretKnife(200, "Shadow Blade", KnnifeUnlockingRequirement.BOSSES, 3, "Discover 3 bosses to get this knife"),
-            SecretKnife(201, "Golden Knife", KnnifeUnlockingRequirement.HIGHSCORE, 20, "Score 20 to get this knife"),
+            SecretKnife(200, "Golden Knife", KnnifeUnlockingRequirement.HIGHSCORE, 100, "Score 100 to get this knife"),
+            SecretKnife(201, "Shadow Blade", KnnifeUnlockingRequirement.BOSSES, 3, "Discover 3 bosses to get this knife"),
         };
         container.knifePersistentData = new KnifeSerializableData
         {

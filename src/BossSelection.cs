@@ -273,12 +273,13 @@ public class BossSelection : MonoBehaviour
 
     public void UnlockKnife()
     {
-        // The unlock roulette starts whether or not the 500 coins could be paid.
+        // The unlock roulette starts only when the 500 coins are paid.
         if (PlayerPrefManager.Coins >= 500)
         {
             PlayerPrefManager.Coins -= 500;
             EconomyManager.instance.UpdateCoinsText();
         }
+        else return;
 
         unlockknifeUI.gameObject.SetActive(true);
         StartCoroutine(UnlockRandomKnifeRoutine(timeBeforeUnlocking));

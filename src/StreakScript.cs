@@ -21,7 +21,7 @@ public class StreakScript : MonoBehaviour
     public float colorLerpTime = 3;
     private bool isStreakStarted;
     /// <summary>
-    /// Read once in Start. Within a session, any score above the starting high score is saved.
+    /// Read in Start and raised with each new high score saved, so only a higher score is saved.
     /// </summary>
     private int previousHighScore;
     private EventMaster eventMaster;
@@ -62,6 +62,7 @@ public class StreakScript : MonoBehaviour
             print("OK");
             streakUI.highScoreText.text = streakCounter.ToString();
             PlayerPrefManager.HighScore = streakCounter;
+            previousHighScore = streakCounter;
         }
        
         streakUI.streakCounterText.text = streakCounter.ToString();
@@ -112,6 +113,7 @@ public class StreakScript : MonoBehaviour
             print("OK");
             streakUI.highScoreText.text = streakCounter.ToString();
             PlayerPrefManager.HighScore = streakCounter;
+            previousHighScore = streakCounter;
         }
 
         if (slicedBall.GetComponent<Ball>())
