@@ -332,6 +332,7 @@ public class BossSelection : MonoBehaviour
         currentItem.isLocked = false;
         currentItem.isSelected = true;
         currentItem.SetBossItemData(unlockedBoss);
+        BossContainer.instance.UnlockBoss(unlockedBoss);
 
         knifeUnlockedUI.SetActive(true);
 
@@ -376,6 +377,7 @@ public class BossSelection : MonoBehaviour
         currentItem.isLocked = false;
         currentItem.isSelected = true;
         currentItem.SetBossItemData(tempKnifeData);
+        BossContainer.instance.UnlockBoss(tempKnifeData);
         currentItem.BossButtonClicked();
         UpdateKnifeImages(currentItem);
         UpdateUnlockedBosses();
@@ -421,7 +423,7 @@ public class BossSelection : MonoBehaviour
         currentItem.BossButtonClicked();
         UpdateKnifeImages(currentItem);
         UpdateUnlockedBosses();
-        // Only this path also tells BossContainer to unlock the boss.
+        // The saved boss data is told of the unlock too.
         BossContainer.instance.UnlockBoss(currentItem.knifeData);
     }
 

@@ -321,6 +321,8 @@ public class TaskContainer : MonoBehaviour
 
     public void SaveData()
     {
+        foreach (TaskItemData task in taskItemsList)
+            taskPersistentData.UpdateProgressData(task);
         SaveGame.Save<TaskSerializableData>(GlobalStringsContainer.TASKCONTAINERFILE, taskPersistentData);
     }
     #endregion

@@ -1,0 +1,138 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    static KnifeSelection Knives => KnifeSelection.instance;
+
+    [Fact]
+    public void AKnifeCellShowsItsKnifeOrTheLockedSpriteInItsRarityColourAndEquipsUnlockedOnes()
+    {
+        var session = Session.AtHome();
+        session.Run("click KnifeShopButton", "wait 1");
+
+        session.Run("click KnifeCell(Clone) 4");
+        Assert.Equal("", Knives.knifeNameText.text);
+        Assert.Equal(Knives.lockedSprite, Knives.knifeImage.sprite);
+        Assert.Equal(Knives.epicKnifeColor, Knives.knifeImage.color);
+        Assert.Equal("Kitchen Knife", Session.One<Knife>().GetComponent<SpriteRenderer>().sprite.name);
+
+        session.Run("click KnifeCell(Clone) 9");
+        Assert.Equal("Discover 3 bosses to get this knife", Knives.knifeNameText.text);
+
+        session.Run("click KnifeCell(Clone) 1");
+        Assert.Equal("Kitchen Knife", Knives.knifeNameText.text);
+        Assert.Equal("Kitchen Knife", Session.One<Knife>().knifeData.knifeName);
+        Assert.Equal(Knives.unlockedColor, Knives.knifeImage.color);
+        Assert.False(Session.Live<KnifeItem>()[3].outline.enabled);
+        Assert.True(Session.Live<KnifeItem>()[0].outline.enabled);
+    }
+
+    [Fact]
+    public void TheKnifeUnlockTakesItsPriceOnlyFromThoseWhoHaveItAndSavesARandomLockedKnife()
+    {
+        var session = Session.AtHome();
+        PlayerPrefManager.Coins = Knives.unlockKnifePrice - 1;
+        session.Run("click KnifeShopButton", "wait 1", "click UnlockKnifeButton");
+        Assert.Equal(Knives.unlockKnifePrice - 1, PlayerPrefManager.Coins);
+        Assert.False(Knives.unlockknifeUI.activeSelf);
+
+        PlayerPrefManager.Coins = Knives.unlockKnifePrice + 5;
+        session.Run("click UnlockKnifeButton");
+        Assert.Equal(5, PlayerPrefManager.Coins);
+        string drawn = session.Run("wait 6");
+
+        KnifeItemData knife = KnifeContainer.instance.commonKnives.Concat(KnifeContainer.instance.epicKnives).Concat(KnifeContainer.instance.rareKnives)
+            .Single(k => !k.isLocked && k.knifeName != "Kitchen Knife");
+        Assert.Equal(knife.knifeName, Knives.unlockingKnifeText.text);
+        Assert.Contains("[sound] KnifeUnlock", drawn);
+        Assert.Equal(1, TaskContainer.instance.taskItemsList.Single(t => t.taskType == TaskType.UNLOCKKNIVES).taskCurrentProgress);
+        Assert.False(BossContainer.instance.secretBoss.Single(b => b.secretBossData.bossUnlockingRequirement == BossUnlockingRequirement.UNLOCKKNIVES).ballSpecificData.isLocked);
+
+        session.Run("click UseKnifeButton");
+        Assert.Equal(knife.knifeName, Session.One<Knife>().knifeData.knifeName);
+        session.Host.Quit();
+        var statuses = BayatGames.SaveGamePro.SaveGame.Load<KnifeSerializableData>(GlobalStringsContainer.KNIFECONTAINERFILE);
+        Assert.Equal(2, statuses.commonKnives.Concat(statuses.epicKnives).Concat(statuses.rareKnives).Count(s => !s.isLocked));
+    }
+
+    [Fact]
+    public void EveryEighthDiscoveredBossLetsTheRewardUnlockTheNextSecretKnifeAndSecretKnivesMeetTheirRequirements()
+    {
+        var first = Session.AtHome();
+        BossSerializableData saved = BossContainer.instance.bossPersistentData;
+        foreach (BossLockedStatus status in saved.commonBossDataList.Concat(saved.epicBossDataList).Take(7)) status.Unlock();
+        first.Host.Quit();
+
+        var session = Session.AtHome(first.DataDir);
+        Assert.False(BossSelection.instance.claimRewardButton.interactable);
+        session.Run("click PlayButton");
+        session.DefeatBoss(session.ReachBoss());
+
+        Assert.Equal("8/8", BossSelection.instance.bossKilledText.text);
+        Assert.True(BossSelection.instance.claimRewardButton.interactable);
+        Assert.False(KnifeContainer.instance.GetKnifeByID(201).isLocked);
+        Assert.True(KnifeContainer.instance.GetKnifeByID(200).isLocked);
+
+        session.Run("click ClaimKnifeButton");
+        Assert.False(KnifeContainer.instance.GetKnifeByID(200).isLocked);
+        Assert.Contains(KnifeContainer.instance.knifePersistentData.secretKnives, s => s.ID == 200 && !s.isLocked);
+    }
+
+    [Fact]
+    public void ABossCellShowsItsNameAndHealthOrItsSecretRequirement()
+    {
+        var session = Session.AtHome();
+        BossItemData defeated = BossContainer.instance.commonBoss[1];
+        defeated.ballSpecificData.isLocked = false;
+        session.Run("click BossShopButton", "wait 1");
+
+        session.Run("click BossCell(Clone) 2");
+        Assert.Equal(defeated.ballSpecificData.ballName, BossSelection.instance.knifeNameText.text);
+        Assert.Equal(defeated.ballSpecificData.healthCount, BossSelection.instance.bossHealthImages.Count(h => h.activeSelf));
+
+        session.Run("click BossCell(Clone) 14");
+        Assert.Equal(BossContainer.instance.secretBoss[3].secretBossData.secretBossUnlockingReqText, BossSelection.instance.knifeNameText.text);
+        Assert.DoesNotContain(BossSelection.instance.bossHealthImages, h => h.activeSelf);
+        Assert.Equal(BossSelection.instance.secretKnifeColor, BossSelection.instance.knifeImage.color);
+    }
+
+    [Fact]
+    public void TheBossUnlockRunsOnlyForFiveHundredCoinsAndTheVideoButtonGivesFifty()
+    {
+        var session = Session.AtHome();
+        PlayerPrefManager.Coins = 499;
+        session.Run("click BossShopButton", "wait 1", "click UnlockBossButton");
+        Assert.Equal(499, PlayerPrefManager.Coins);
+        Assert.False(BossSelection.instance.unlockknifeUI.activeSelf);
+
+        session.Run("click BossVideoButton");
+        Assert.Equal(549, PlayerPrefManager.Coins);
+
+        session.Run("click UnlockBossButton");
+        Assert.Equal(49, PlayerPrefManager.Coins);
+        session.Run("wait 66");
+        Assert.True(BossSelection.instance.knifeUnlockedUI.activeSelf);
+        Assert.Single(BossContainer.instance.GetAllUnlockedBosses());
+    }
+
+    [Fact]
+    public void SecretBossesUnlockByTheirRequirements()
+    {
+        var session = Session.AtHome();
+        BossItemData Secret(BossUnlockingRequirement r) => BossContainer.instance.secretBoss.Single(b => b.secretBossData.bossUnlockingRequirement == r);
+
+        KnifeContainer.instance.GetKnifeByID(10).isLocked = false;
+        session.Run("click KnifeShopButton", "wait 1", "click KnifeCell(Clone) 4", "click KnifeShopBackButton", "wait 1");
+        session.Run("click PlayButton");
+        Assert.False(Secret(BossUnlockingRequirement.CLICK).ballSpecificData.isLocked);
+        Assert.True(Secret(BossUnlockingRequirement.PLAYGAMES).ballSpecificData.isLocked);
+
+        foreach (int[] wave in Catalogue.Stages[0]) session.ClearWave();
+        Assert.False(Secret(BossUnlockingRequirement.COMPLETETROPHIES).ballSpecificData.isLocked);
+        Assert.True(Secret(BossUnlockingRequirement.HIGHSCORE).ballSpecificData.isLocked);
+        Assert.True(Secret(BossUnlockingRequirement.DEFEATBOSS).ballSpecificData.isLocked);
+        Assert.True(Secret(BossUnlockingRequirement.UNLOCKKNIVES).ballSpecificData.isLocked);
+    }
+}
