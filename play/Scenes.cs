@@ -397,7 +397,8 @@ public static class Scenes
         With<DOTweenAnimation>(s.streakCounterText.gameObject);
         s.highScoreText = Label("GameHighScoreText", t, "0", 2.2f, 4.6f);
         With<HighScoreText>(s.highScoreText.gameObject);
-        s.ballStreakText = Label("BallStreakText", t, "", 0, 0, false);
+        // Active, so that its place is taken before the first slice moves it.
+        s.ballStreakText = Label("BallStreakText", t, "", 0, 0);
         With<DisableObjectAfterTime>(s.ballStreakText.gameObject).disableTime = 1f;
         With<ResetPositionOnDisable>(s.ballStreakText.gameObject);
         s.sliceStreakText = Label("SliceStreakText", t, "", 0, 2.6f, false);
@@ -472,7 +473,8 @@ public static class Scenes
         p.rewardedButtonObject = Press("WatchVideoButton", revive, 0, 0, () => gameManager.ContinueFromSameLevel("WatchVideo")).gameObject;
         p.coinButtonObject = Press("SpendCoinsButton", revive, 0, 0, () => gameManager.ContinueFromSameLevel("SpendCoins")).gameObject;
         p.coinButtonObject.SetActive(false);
-        Press("NoThanksButton", revive, 0, -1.5f, gameManager.ShowGameOverPanel);
+        Button noThanks = Press("NoThanksButton", revive, 0, -1.5f, gameManager.ShowGameOverPanel);
+        With<ShowAdButton>(noThanks.gameObject).adButtonType = AdButtonType.GPEND_AD;
         Animator reviveAnimator = With<Animator>(p.revivePanel);
         AnimatorState countdown = reviveAnimator.AddState("Countdown", 5f);
         countdown.events.Add((0f, "PlayKnifeFallSound"));

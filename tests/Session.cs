@@ -79,3 +79,14 @@ public static class Play
         for (int i = 0; i < boss.bossItemData.ballSpecificData.healthCount; i++) session.Run("throw boss", "wait 0.2");
     }
 }
+
+public static class SessionCalls
+{
+    /// <summary>Runs a call of the game's own and returns what it printed.</summary>
+    public static string Run(this Session session, System.Action call)
+    {
+        int start = session.Output.GetStringBuilder().Length;
+        call();
+        return session.Output.ToString().Substring(start);
+    }
+}
