@@ -121,7 +121,6 @@ namespace UnityEngine
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public Material(string name) { this.name = name; }
         public void SetColor(string property, Color value) { colors[property] = value; }
-        public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : default;
     }
 
     public class Renderer : Component
@@ -208,9 +207,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-        public bool isPlaying { get; private set; }
         public MainModule main => new MainModule(this);
-        public void Play() { isPlaying = true; }
+        public void Play() { }
 
         public struct MainModule
         {
@@ -297,8 +295,6 @@ namespace UnityEngine
         }
 
         public void Play(int stateNameHash) { Enter(states.FirstOrDefault(s => s.hash == stateNameHash)); }
-
-        public void Play(string stateName) { Play(StringToHash(stateName)); }
 
         void Enter(AnimatorState state)
         {
@@ -395,7 +391,6 @@ namespace UnityEngine
 {
     public class AsyncOperation
     {
-        public bool isDone { get; internal set; }
     }
 }
 

@@ -308,9 +308,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject(string name) : this(name, true) { }
-
-        internal GameObject(string name, bool register)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
@@ -409,7 +407,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
         internal virtual void OnEnableInternal() { }
         internal virtual void OnDisableInternal() { }
     }
@@ -434,8 +431,6 @@ namespace UnityEngine
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
 
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.target == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -641,7 +636,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name, true) { tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
             copy.activeSelfField = source.activeSelfField;
             map[source] = copy;
             map[source.transform] = copy.transform;

@@ -29,7 +29,6 @@ namespace UnityEngine.Events
         }
 
         protected IEnumerable<Delegate> Listeners => persistent.Concat(runtime).ToList();
-        public int GetPersistentEventCount() => persistent.Count;
     }
 
     [Serializable]

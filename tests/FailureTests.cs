@@ -5,17 +5,10 @@ public class FailureTests
 {
     static string Fail(Session session) => session.Run("throw miss", "wait 0.2", "throw miss", "wait 0.2", "throw miss", "wait 0.6");
 
-    static Session Playing()
-    {
-        var session = Session.AtHome();
-        session.Run("click PlayButton");
-        return session;
-    }
-
     [Fact]
     public void TheThirdMissFailsTheLevelThenRestartPlaysStageOneAndHomeGoesHome()
     {
-        var session = Playing();
+        var session = Session.Playing();
         session.Run("throw hit", "wait 0.2");
 
         string failed = Fail(session);
@@ -43,7 +36,7 @@ public class FailureTests
     [Fact]
     public void EveryFourthFailureStopsTimeForRateUsAndEverySecondOffersARevive()
     {
-        var session = Playing();
+        var session = Session.Playing();
         session.Run("video yes");
         Fail(session);
         Assert.False(UIManager.instance.panelsUI.revivePanel.activeSelf);
@@ -75,7 +68,7 @@ public class FailureTests
     [Fact]
     public void WithoutAVideoTheSecondFailureOffersAReviveForFiftyCoinsOnlyToThoseWhoHaveThem()
     {
-        var session = Playing();
+        var session = Session.Playing();
         Fail(session);
         session.Run("click RestartButton");
         Fail(session);
@@ -100,7 +93,7 @@ public class FailureTests
     [Fact]
     public void AReviveOfferNotTakenEndsInTheFailedPanelWhenItsCountdownEnds()
     {
-        var session = Playing();
+        var session = Session.Playing();
         session.Run("video yes");
         Fail(session);
         session.Run("click RestartButton");

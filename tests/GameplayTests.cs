@@ -5,17 +5,10 @@ using Xunit;
 
 public class GameplayTests
 {
-    static Session Playing()
-    {
-        var session = Session.AtHome();
-        session.Run("click PlayButton");
-        return session;
-    }
-
     [Fact]
     public void SlicesAddTheRunLengthAndFromTheSecondGiveCoinsAndStreakEffects()
     {
-        var session = Playing();
+        var session = Session.Playing();
         Vector3 start = GameManager.instance.player.position;
 
         string first = session.Run("throw hit");
@@ -36,7 +29,7 @@ public class GameplayTests
     [Fact]
     public void NoVibrationWhenItIsOff()
     {
-        var session = Playing();
+        var session = Session.Playing();
         PlayerPrefManager.VIBRATION = 0;
 
         Assert.DoesNotContain("[vibrate]", session.Run("throw hit"));
@@ -45,7 +38,7 @@ public class GameplayTests
     [Fact]
     public void AMissHidesTheLastLifeKnifeAndEndsTheRunButKeepsTheScore()
     {
-        var session = Playing();
+        var session = Session.Playing();
         session.Run("throw hit", "throw hit");
 
         session.Run("throw miss");
@@ -61,7 +54,7 @@ public class GameplayTests
     [Fact]
     public void AClearedWaveFillsTheSliderThenTheCircleLeadsToTheNextWaveFaster()
     {
-        var session = Playing();
+        var session = Session.Playing();
         session.Run("throw hit", "throw hit", "throw hit");
 
         Assert.Equal(1, Play.Level.levelProgressSlider.value);
@@ -78,7 +71,7 @@ public class GameplayTests
     [Fact]
     public void AClearedStageStartsTheBossFightWithItsTitleHealthAndFaces()
     {
-        var session = Playing();
+        var session = Session.Playing();
         foreach (int[] wave in Catalogue.Stages[0]) session.ClearWave();
         Assert.Equal(2, Play.Level.levelNumber);
 
@@ -106,7 +99,7 @@ public class GameplayTests
     [Fact]
     public void ADefeatedBossPaysUnlocksAndLeadsToTheNextStage()
     {
-        var session = Playing();
+        var session = Session.Playing();
         BossBall boss = session.ReachBoss();
         int id = boss.ballID;
         int coins = PlayerPrefManager.Coins;
@@ -130,7 +123,7 @@ public class GameplayTests
     [Fact]
     public void AfterTheLastStagesBossTheHomeScreenAndPlayStartsStageOneAgain()
     {
-        var session = Playing();
+        var session = Session.Playing();
         while (true)
         {
             session.DefeatBoss(session.ReachBoss());
@@ -149,7 +142,7 @@ public class GameplayTests
     [Fact]
     public void AKnifeStuckInTheBossBouncesTheKnifeWhichFiresAgainOnlyOnceReset()
     {
-        var session = Playing();
+        var session = Session.Playing();
         session.ReachBoss();
         session.Run("wait 0.5", "throw boss", "wait 0.2");
 

@@ -37,6 +37,14 @@ public sealed class Session
         return session;
     }
 
+    /// <summary>A session in stage 1, just after Play.</summary>
+    public static Session Playing()
+    {
+        var session = AtHome();
+        session.Run("click PlayButton");
+        return session;
+    }
+
     /// <summary>Runs the commands and returns what they printed.</summary>
     public string Run(params string[] commands)
     {
