@@ -459,9 +459,10 @@ public static class Scenes
         With<ShowAdButton>(home.gameObject).adButtonType = AdButtonType.MAINMENU_AD;
         p.panelAnimator = With<Animator>(p.levelFailedPanel);
         AnimatorState slideIn = p.panelAnimator.AddState("PanelIn", 0.5f);
+        slideIn.events.Add((0.5f, "EnableParticles"));
         slideIn.events.Add((0.5f, "SetTimeScaleToZero"));
         PanelAnimation panelAnimation = With<PanelAnimation>(p.levelFailedPanel);
-        panelAnimation.particlesToEnableAfterAnimation = Obj("FailedParticles", failed, 0, 3, false);
+        panelAnimation.particlesToEnableAfterAnimation = Sprite2D("FailedParticles", failed, Art("Sparkles"), 0, 3, false).gameObject;
 
         // Revive offer: a countdown, then the failed panel.
         p.revivePanel = Obj("RevivePanel", panelsRoot, 0, 0, false);

@@ -19,9 +19,11 @@ public class FailureTests
         Assert.Contains("CurrentScoreText \"1\"", failed);
         Assert.Contains("LevelNumberText \"STAGE 1\"", failed);
         Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("shown: FailedParticles", failed);
 
         session.Run("click RestartButton");
         Assert.False(panels.levelFailedPanel.activeSelf);
+        Assert.False(panels.panelAnimator.enabled);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(3, Play.Level.totalLives);
         Assert.Equal(1, Play.Level.levelNumber);

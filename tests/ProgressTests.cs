@@ -68,6 +68,9 @@ public class ProgressTests
         Assert.Equal(settings.vibrationToggleOffImage, settings.vibrationImage.sprite);
         Assert.Equal(0, PlayerPrefManager.SOUND);
         Assert.Equal(0, PlayerPrefManager.VIBRATION);
+        ToggleButtonEvents soundEvents = settings.soundToggle.GetComponent<ToggleButtonEvents>();
+        Assert.Equal(soundEvents.toggleOffColor, soundEvents.toggleText.color);
+        Assert.Equal(soundEvents.toggleOffColor, soundEvents.toggleImage.color);
         Assert.Equal(0f, AudioListener.volume);
         Assert.Contains("[sound] ButtonClick (muted)", session.Run("click DailyRewardButton"));
 
