@@ -98,15 +98,17 @@ public class Host
 
     /// <summary>
     /// A tap for one frame; where the knife left, what its flight touched: the next whole ball and
-    /// then the boundary, the boundary, the boss ball, or a knife stuck in the boss.
+    /// then the boundary, the boundary, the boss ball, or a knife stuck in the boss and then, as the
+    /// bounced knife falls, the boundary. A tap while the knife cannot fire touches nothing.
     /// </summary>
     void Throw(string what)
     {
         Knife knife = Engine.Objects.Select(o => o.GetComponent<Knife>()).FirstOrDefault(k => k != null && k.gameObject.activeInHierarchy);
         if (knife == null) { Print("no knife"); return; }
+        bool couldFire = knife.canFire;
         Engine.Tap();
         Frame();
-        if (knife.GetComponent<Rigidbody2D>().velocity == Vector2.zero)
+        if (!couldFire || knife.GetComponent<Rigidbody2D>().velocity == Vector2.zero)
         {
             Print("(the knife did not leave)");
             return;
@@ -128,6 +130,8 @@ public class Host
                 break;
             case "bossknife" when boss != null && boss.transform.Cast<Transform>().Any(c => c.gameObject.tag == GlobalStringsContainer.BOSSKNIFE):
                 Touch(knife.gameObject, boss.transform.Cast<Transform>().First(c => c.gameObject.tag == GlobalStringsContainer.BOSSKNIFE).gameObject, true);
+                // The bounced knife falls out through the boundary.
+                Touch(knife.gameObject, boundary, false);
                 break;
             default:
                 if (what != "miss") Print("(nothing of that in the way: the knife flies out)");

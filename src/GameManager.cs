@@ -337,6 +337,8 @@ public class GameManager : MonoBehaviour
 		}
 		else
 		{
+			// The run is over: its score is cleared as after a failure.
+			eventMaster.gameOverEvent?.Invoke();
 			HomeButton();
 		}
 	}

@@ -161,6 +161,7 @@ public class LevelManager : MonoBehaviour
         UIManager.instance.panelsUI.victoryParticles.SetActive(false);
         levelInfo.isLevelComplete = false;
         levelInfo.currentWaveIndex = 0;
+        levelInfo.totalLives = 3;
         levelInfo.currentWave = levelInfo.wavesList[levelInfo.currentWaveIndex];
         GameManager.instance.playerData.ResetPlayerPosition();
         UIManager.instance.panelsUI.gameSpritesObject.SetActive(true);
@@ -203,6 +204,7 @@ public class LevelManager : MonoBehaviour
         levelInfo.currentWave = levelInfo.wavesList[levelInfo.currentWaveIndex];
         levelInfo.levelKnives = UIManager.instance.levelUI.lifeKnivesList;
         levelInfo.levelProgressSlider = UIManager.instance.levelUI.progressSlider;
+        levelInfo.levelProgressSlider.gameObject.SetActive(true);
         levelInfo.levelNameText = UIManager.instance.levelUI.levelNameText;
         levelInfo.levelTextTween = levelInfo.levelNameText.GetComponent<DOTweenAnimation>();
         // The slider counts cleared waves, from 0 up to totalWaves.

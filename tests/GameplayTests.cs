@@ -97,12 +97,13 @@ public class GameplayTests
     }
 
     [Fact]
-    public void ADefeatedBossPaysUnlocksAndLeadsToTheNextStage()
+    public void ADefeatedBossPaysUnlocksAndLeadsToTheNextStageWithThreeLives()
     {
         var session = Session.Playing();
         BossBall boss = session.ReachBoss();
         int id = boss.ballID;
         int coins = PlayerPrefManager.Coins;
+        session.Run("throw miss", "wait 0.2", "throw miss", "wait 0.2");
 
         session.DefeatBoss(boss);
 
@@ -118,6 +119,7 @@ public class GameplayTests
         Assert.False(UIManager.instance.panelsUI.levelCompletePanel.activeSelf);
         Assert.Equal("STAGE 2", UIManager.instance.levelUI.levelNameText.text);
         Assert.Equal(Catalogue.Stages[1][0].Length, Session.Live<SimpleBall>().Length);
+        Assert.Equal(3, Play.Level.totalLives);
     }
 
     [Fact]
@@ -137,10 +139,12 @@ public class GameplayTests
         Assert.Equal(1, Play.Level.levelNumber);
         Assert.Equal("STAGE 1", UIManager.instance.levelUI.levelNameText.text);
         Assert.Equal(Catalogue.Stages[0][0].Length, Session.Live<SimpleBall>().Length);
+        Assert.Equal(0, GameManager.instance.streakScript.streakCounter);
+        Assert.True(Play.Level.levelProgressSlider.gameObject.activeInHierarchy);
     }
 
     [Fact]
-    public void AKnifeStuckInTheBossBouncesTheKnifeWhichFiresAgainOnlyOnceReset()
+    public void AKnifeStuckInTheBossBouncesTheKnifeWhichFallsOutAsAMissAndFiresAgain()
     {
         var session = Session.Playing();
         session.ReachBoss();
@@ -149,11 +153,7 @@ public class GameplayTests
         string bounce = session.Run("throw bossknife");
         Knife knife = GameManager.instance.player.GetComponent<Knife>();
         Assert.Contains("[sound] KnifeHitKnife", bounce);
-        Assert.Equal(RigidbodyType2D.Dynamic, knife.GetComponent<Rigidbody2D>().bodyType);
-        Assert.False(knife.canFire);
-
-        string fall = session.Run("throw miss");
-        Assert.DoesNotContain("KnifeFired", fall);
+        Assert.Contains("hidden: LifeKnife3", bounce);
         Assert.True(knife.canFire);
         Assert.Equal(RigidbodyType2D.Kinematic, knife.GetComponent<Rigidbody2D>().bodyType);
         Assert.Contains("KnifeFired", session.Run("wait 0.2", "throw miss"));
