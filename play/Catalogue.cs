@@ -40,12 +40,12 @@ public static class Catalogue
         boredSprites = new List<Sprite> { Art("Bored1") },
     };
 
-    static KnifeItemData Knife(KnifeSelectionType type, int id, string name, bool locked = true)
-        => new KnifeItemData { KnifeType = type, knifeID = id, knifeName = name, isLocked = locked, knifeSprite = Art(name), secretKnifeData = new SecretKnifeData() };
+    static KnifeItemData Knife(KnifeSelectionType type, string name, bool locked = true)
+        => new KnifeItemData { KnifeType = type, knifeName = name, isLocked = locked, knifeSprite = Art(name), secretKnifeData = new SecretKnifeData() };
 
-    static KnifeItemData SecretKnife(int id, string name, KnnifeUnlockingRequirement requirement, int required, string text)
+    static KnifeItemData SecretKnife(string name, KnnifeUnlockingRequirement requirement, int required, string text)
     {
-        KnifeItemData knife = Knife(KnifeSelectionType.SECRET, id, name);
+        KnifeItemData knife = Knife(KnifeSelectionType.SECRET, name);
         knife.secretKnifeData = new SecretKnifeData { bossUnlockingRequirement = requirement, requiredProgress = required, secretBossUnlockingReqText = text };
         return knife;
     }
@@ -53,7 +53,7 @@ public static class Catalogue
     static List<KnifeLockedStatus> Statuses(List<KnifeItemData> knives)
     {
         var statuses = new List<KnifeLockedStatus>();
-        foreach (KnifeItemData knife in knives) statuses.Add(new KnifeLockedStatus { ID = knife.knifeID, isLocked = knife.isLocked, isSelected = !knife.isLocked });
+        foreach (KnifeItemData knife in knives) statuses.Add(new KnifeLockedStatus { isLocked = knife.isLocked, isSelected = !knife.isLocked });
         return statuses;
     }
 
@@ -61,14 +61,14 @@ public static class Catalogue
     {
         container.commonKnives = new List<KnifeItemData>
         {
-            Knife(KnifeSelectionType.COMMON, 0, "Kitchen Knife", false), Knife(KnifeSelectionType.COMMON, 1, "Chef Knife"), Knife(KnifeSelectionType.COMMON, 2, "Cleaver"),
+            Knife(KnifeSelectionType.COMMON, "Kitchen Knife", false), Knife(KnifeSelectionType.COMMON, "Chef Knife"), Knife(KnifeSelectionType.COMMON, "Cleaver"),
         };
-        container.epicKnives = new List<KnifeItemData> { Knife(KnifeSelectionType.EPIC, 10, "Pirate Cutlass"), Knife(KnifeSelectionType.EPIC, 11, "Dragon Blade") };
-        container.rareKnives = new List<KnifeItemData> { Knife(KnifeSelectionType.RARE, 100, "Ice Dagger"), Knife(KnifeSelectionType.RARE, 101, "Fire Dagger") };
+        container.epicKnives = new List<KnifeItemData> { Knife(KnifeSelectionType.EPIC, "Pirate Cutlass"), Knife(KnifeSelectionType.EPIC, "Dragon Blade") };
+        container.rareKnives = new List<KnifeItemData> { Knife(KnifeSelectionType.RARE, "Ice Dagger"), Knife(KnifeSelectionType.RARE, "Fire Dagger") };
         container.secretKnives = new List<KnifeItemData>
         {
-            SecretKnife(200, "Golden Knife", KnnifeUnlockingRequirement.HIGHSCORE, 100, "Score 100 to get this knife"),
-            SecretKnife(201, "Shadow Blade", KnnifeUnlockingRequirement.BOSSES, 3, "Discover 3 bosses to get this knife"),
+            SecretKnife("Golden Knife", KnnifeUnlockingRequirement.HIGHSCORE, 100, "Score 100 to get this knife"),
+            SecretKnife("Shadow Blade", KnnifeUnlockingRequirement.BOSSES, 3, "Discover 3 bosses to get this knife"),
         };
         container.knifePersistentData = new KnifeSerializableData
         {
@@ -77,23 +77,24 @@ public static class Catalogue
             rareKnives = Statuses(container.rareKnives),
             secretKnives = Statuses(container.secretKnives),
         };
+        container.UpdateIDS();
     }
 
-    static BossItemData Boss(BossSelectionType type, int id, string name, BossBallType ballType, int health)
+    static BossItemData Boss(BossSelectionType type, string name, BossBallType ballType, int health)
         => new BossItemData
         {
             bossType = type,
             secretBossData = new SecretBossData(),
             ballSpecificData = new BallSpecificData
             {
-                ballID = id, ballName = name, bossBallType = ballType, healthCount = health,
+                ballName = name, bossBallType = ballType, healthCount = health,
                 fullBallSprite = Art(name), sprite1 = Art(name + "Half1"), sprite2 = Art(name + "Half2"),
             },
         };
 
-    static BossItemData SecretBoss(int id, string name, BossUnlockingRequirement requirement, int required, string text)
+    static BossItemData SecretBoss(string name, BossUnlockingRequirement requirement, int required, string text)
     {
-        BossItemData boss = Boss(BossSelectionType.SECRET, id, name, BossBallType.SIMPLEROTATE, 3);
+        BossItemData boss = Boss(BossSelectionType.SECRET, name, BossBallType.SIMPLEROTATE, 3);
         boss.secretBossData = new SecretBossData { bossUnlockingRequirement = requirement, requiredProgress = required, secretBossUnlockingReqText = text };
         boss.ballSpecificData.slowDownSpeedDivider = 4f;
         return boss;
@@ -102,7 +103,7 @@ public static class Catalogue
     static List<BossLockedStatus> Statuses(List<BossItemData> bosses)
     {
         var statuses = new List<BossLockedStatus>();
-        foreach (BossItemData boss in bosses) statuses.Add(new BossLockedStatus { ID = boss.ballSpecificData.ballID });
+        foreach (BossItemData boss in bosses) statuses.Add(new BossLockedStatus());
         return statuses;
     }
 
@@ -111,27 +112,27 @@ public static class Catalogue
         container.useSecretBosses = true;
         container.commonBoss = new List<BossItemData>
         {
-            Boss(BossSelectionType.COMMON, 0, "Tomato", BossBallType.SIMPLEROTATE, 2), Boss(BossSelectionType.COMMON, 1, "Pumpkin", BossBallType.NONE, 2),
-            Boss(BossSelectionType.COMMON, 2, "Cabbage", BossBallType.SLOWONEDIRECTIONAL, 3), Boss(BossSelectionType.COMMON, 3, "Onion", BossBallType.HIDEANDSEEK, 2),
+            Boss(BossSelectionType.COMMON, "Tomato", BossBallType.SIMPLEROTATE, 2), Boss(BossSelectionType.COMMON, "Pumpkin", BossBallType.NONE, 2),
+            Boss(BossSelectionType.COMMON, "Cabbage", BossBallType.SLOWONEDIRECTIONAL, 3), Boss(BossSelectionType.COMMON, "Onion", BossBallType.HIDEANDSEEK, 2),
         };
         container.epicBoss = new List<BossItemData>
         {
-            Boss(BossSelectionType.EPIC, 10, "Pineapple", BossBallType.RANDOMROTATE, 3), Boss(BossSelectionType.EPIC, 11, "Coconut", BossBallType.SELFROTATE, 3),
-            Boss(BossSelectionType.EPIC, 12, "Durian", BossBallType.SIMPLEROTATE, 4),
+            Boss(BossSelectionType.EPIC, "Pineapple", BossBallType.RANDOMROTATE, 3), Boss(BossSelectionType.EPIC, "Coconut", BossBallType.SELFROTATE, 3),
+            Boss(BossSelectionType.EPIC, "Durian", BossBallType.SIMPLEROTATE, 4),
         };
         container.rareBoss = new List<BossItemData>
         {
-            Boss(BossSelectionType.RARE, 100, "Dragonfruit", BossBallType.SLOWONEDIRECTIONAL, 4), Boss(BossSelectionType.RARE, 101, "Starfruit", BossBallType.HIDEANDSEEK, 4),
-            Boss(BossSelectionType.RARE, 102, "Jackfruit", BossBallType.RANDOMROTATE, 5),
+            Boss(BossSelectionType.RARE, "Dragonfruit", BossBallType.SLOWONEDIRECTIONAL, 4), Boss(BossSelectionType.RARE, "Starfruit", BossBallType.HIDEANDSEEK, 4),
+            Boss(BossSelectionType.RARE, "Jackfruit", BossBallType.RANDOMROTATE, 5),
         };
         container.secretBoss = new List<BossItemData>
         {
-            SecretBoss(200, "Mango", BossUnlockingRequirement.COMPLETETROPHIES, 1, "Complete a trophy to meet this boss"),
-            SecretBoss(201, "Papaya", BossUnlockingRequirement.CLICK, 1, "Play with the Pirate Cutlass to meet this boss"),
-            SecretBoss(202, "Lychee", BossUnlockingRequirement.UNLOCKKNIVES, 1, "Unlock a knife to meet this boss"),
-            SecretBoss(203, "Kiwi", BossUnlockingRequirement.PLAYGAMES, 3, "Play 3 games to meet this boss"),
-            SecretBoss(204, "Fig", BossUnlockingRequirement.DEFEATBOSS, 2, "Defeat 2 bosses to meet this boss"),
-            SecretBoss(205, "Quince", BossUnlockingRequirement.HIGHSCORE, 30, "Score 30 to meet this boss"),
+            SecretBoss("Mango", BossUnlockingRequirement.COMPLETETROPHIES, 1, "Complete a trophy to meet this boss"),
+            SecretBoss("Papaya", BossUnlockingRequirement.CLICK, 1, "Play with the Pirate Cutlass to meet this boss"),
+            SecretBoss("Lychee", BossUnlockingRequirement.UNLOCKKNIVES, 1, "Unlock a knife to meet this boss"),
+            SecretBoss("Kiwi", BossUnlockingRequirement.PLAYGAMES, 3, "Play 3 games to meet this boss"),
+            SecretBoss("Fig", BossUnlockingRequirement.DEFEATBOSS, 2, "Defeat 2 bosses to meet this boss"),
+            SecretBoss("Quince", BossUnlockingRequirement.HIGHSCORE, 30, "Score 30 to meet this boss"),
         };
         // The speeds as the catalogue's upkeep tunes them for each boss type.
         container.UpdateSpeed();
@@ -142,25 +143,27 @@ public static class Catalogue
             rareBossDataList = Statuses(container.rareBoss),
             secretBossDataList = Statuses(container.secretBoss),
         };
+        container.UpdateIDS();
     }
 
-    static TaskItemData Task(int id, TaskType type, string text, int target, int reward)
-        => new TaskItemData { itemID = id, taskType = type, taskText = text, progressToCompleteTask = target, taskReward = reward };
+    static TaskItemData Task(TaskType type, string text, int target, int reward)
+        => new TaskItemData { taskType = type, taskText = text, progressToCompleteTask = target, taskReward = reward };
 
     public static void FillTasks(TaskContainer container)
     {
         container.taskItemsList = new List<TaskItemData>
         {
-            Task(0, TaskType.COLLECTCOINS, "Collect 5 coins", 5, 10),
-            Task(1, TaskType.DEFEATBOSS, "Defeat a boss", 1, 20),
-            Task(2, TaskType.COMPLETEMISSION, "Complete a stage", 1, 15),
-            Task(3, TaskType.UNLOCKKNIVES, "Unlock a knife", 1, 25),
-            Task(4, TaskType.SLICESTREAK, "Make 2 slice streaks", 2, 10),
-            Task(5, TaskType.PLAYGAMES, "Play 2 games", 2, 10),
-            Task(6, TaskType.SLICEENEMYBALLS, "Slice 3 fruits", 3, 5),
+            Task(TaskType.COLLECTCOINS, "Collect 5 coins", 5, 10),
+            Task(TaskType.DEFEATBOSS, "Defeat a boss", 1, 20),
+            Task(TaskType.COMPLETEMISSION, "Complete a stage", 1, 15),
+            Task(TaskType.UNLOCKKNIVES, "Unlock a knife", 1, 25),
+            Task(TaskType.SLICESTREAK, "Make 2 slice streaks", 2, 10),
+            Task(TaskType.PLAYGAMES, "Play 2 games", 2, 10),
+            Task(TaskType.SLICEENEMYBALLS, "Slice 3 fruits", 3, 5),
         };
         container.taskPersistentData = new TaskSerializableData { allTasks = new List<TaskStatus>() };
         foreach (TaskItemData task in container.taskItemsList)
-            container.taskPersistentData.allTasks.Add(new TaskStatus { ID = task.itemID, requiredProgress = task.progressToCompleteTask });
+            container.taskPersistentData.allTasks.Add(new TaskStatus { requiredProgress = task.progressToCompleteTask });
+        container.UpdateIDS();
     }
 }

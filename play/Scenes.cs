@@ -317,7 +317,6 @@ public static class Scenes
 
         Transform home = Obj("Home", menu).transform;
         ui.panelsUI.homeUI = home.gameObject;
-        Label("Title", home, "KNIFE SLICE", 0, 4);
         Text highScore = Label("HomeHighScoreText", home, "0", 0, 3.3f);
         With<HighScoreText>(highScore.gameObject);
         Button play = Press("PlayButton", home, 0, 0.5f, gameManager.StartGame);

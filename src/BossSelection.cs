@@ -288,11 +288,9 @@ public class BossSelection : MonoBehaviour
     IEnumerator UnlockRandomKnifeRoutine(float unlockingTime)
     {
         float elapsedTime = 0f;
-        // deltaTime is added once per 0.2 s wait, not the real time passed, so the roulette runs
-        // much longer than unlockingTime.
         while (elapsedTime < unlockingTime)
         {
-            elapsedTime += Time.deltaTime;
+            elapsedTime += 0.2f;
             SwitchTextAndImages(Random.Range(0, 3));
             yield return new WaitForSeconds(0.2f);
         }
@@ -333,6 +331,7 @@ public class BossSelection : MonoBehaviour
         currentItem.isSelected = true;
         currentItem.SetBossItemData(unlockedBoss);
         BossContainer.instance.UnlockBoss(unlockedBoss);
+        UpdateUnlockedBosses();
 
         knifeUnlockedUI.SetActive(true);
 

@@ -6,6 +6,16 @@ public class ShopTests
 {
     static KnifeSelection Knives => KnifeSelection.instance;
 
+    /// <summary>A session at home whose saved data has seven bosses discovered, one short of the reward.</summary>
+    static Session SevenBossesDiscovered()
+    {
+        var first = Session.AtHome();
+        BossSerializableData saved = BossContainer.instance.bossPersistentData;
+        foreach (BossLockedStatus status in saved.commonBossDataList.Concat(saved.epicBossDataList).Take(7)) status.Unlock();
+        first.Host.Quit();
+        return Session.AtHome(first.DataDir);
+    }
+
     [Fact]
     public void AKnifeCellShowsItsKnifeOrTheLockedSpriteInItsRarityColourAndEquipsUnlockedOnes()
     {
@@ -60,12 +70,7 @@ public class ShopTests
     [Fact]
     public void EveryEighthDiscoveredBossLetsTheRewardUnlockTheNextSecretKnifeAndSecretKnivesMeetTheirRequirements()
     {
-        var first = Session.AtHome();
-        BossSerializableData saved = BossContainer.instance.bossPersistentData;
-        foreach (BossLockedStatus status in saved.commonBossDataList.Concat(saved.epicBossDataList).Take(7)) status.Unlock();
-        first.Host.Quit();
-
-        var session = Session.AtHome(first.DataDir);
+        var session = SevenBossesDiscovered();
         Assert.False(BossSelection.instance.claimRewardButton.interactable);
         session.Run("click PlayButton");
         session.DefeatBoss(session.ReachBoss());
@@ -99,7 +104,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void TheBossUnlockRunsOnlyForFiveHundredCoinsAndTheVideoButtonGivesFifty()
+    public void TheBossUnlockRunsOnlyForFiveHundredCoinsForFiveSecondsAndTheVideoButtonGivesFifty()
     {
         var session = Session.AtHome();
         PlayerPrefManager.Coins = 499;
@@ -112,9 +117,21 @@ public class ShopTests
 
         session.Run("click UnlockBossButton");
         Assert.Equal(49, PlayerPrefManager.Coins);
-        session.Run("wait 66");
+        session.Run("wait 6");
         Assert.True(BossSelection.instance.knifeUnlockedUI.activeSelf);
         Assert.Single(BossContainer.instance.GetAllUnlockedBosses());
+    }
+
+    [Fact]
+    public void ABossFoundByTheRouletteCountsAtOnceTowardsTheReward()
+    {
+        var session = SevenBossesDiscovered();
+        PlayerPrefManager.Coins = 500;
+
+        session.Run("click BossShopButton", "wait 1", "click UnlockBossButton", "wait 6");
+
+        Assert.Equal("8/8", BossSelection.instance.bossKilledText.text);
+        Assert.True(BossSelection.instance.claimRewardButton.interactable);
     }
 
     [Fact]
