@@ -150,8 +150,8 @@ public class BossContainer : MonoBehaviour
             }
         }
 
-        // Random.Range with ints excludes the upper bound; an empty list makes the next line
-        // throw.
+        // Random.Range with ints excludes the upper bound; callers draw only while a locked boss
+        // is left.
         int randomIndex = UnityEngine.Random.Range(0, selectedCommonBosses.Count);
         selectedCustomObj = selectedCommonBosses[randomIndex];
 

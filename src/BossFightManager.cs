@@ -212,9 +212,9 @@ public class BossFightManager : MonoBehaviour
 		Vector3 mousePosition = HelperClass.RandomCircle(position, GameManager.instance.levelManager.levelInfo.circleRadius);
 		bossBall = Object.Instantiate(GameManager.instance.bossBallPrefabCopy, mousePosition, Quaternion.identity, GameManager.instance.levelManager.levelInfo.ballsParent);
 		UIManager.instance.panelsUI.gameSpritesObject.SetActive(value: false);
-		// While the claim-reward button is interactable, the already unlocked boss is used, and
-		// the used-boss check below is skipped.
-		if (BossSelection.instance.claimRewardButton.interactable)
+		// While the claim-reward button is interactable, or no boss is left locked, an already
+		// unlocked boss is used, and the used-boss check below is skipped.
+		if (BossSelection.instance.claimRewardButton.interactable || BossContainer.instance.GetAllLockedKnivesCount() == 0)
 		{
 			BossItemData alreadyUnlockedBoss = BossContainer.instance.GetAlreadyUnlockedBoss();
 			ballSprites = alreadyUnlockedBoss.ballSpecificData;
@@ -224,15 +224,15 @@ public class BossFightManager : MonoBehaviour
 		else
 		{
 			bool flag = false;
-			// Keeps drawing until a boss not used earlier in this session comes up. Once every
-			// boss is in usedBallDictionary this loop never ends.
+			// Keeps drawing until a boss not used earlier in this session comes up, or any once
+			// every locked boss has been used.
 			while (!flag)
 			{
 				BossItemData randomBoss = BossContainer.instance.GetRandomBoss();
 				ballSprites = randomBoss.ballSpecificData;
 				bossBall.ballID = randomBoss.ballSpecificData.ballID;
 				bossBall.bossItemData = randomBoss;
-				if (usedBallDictionary.ContainsKey(ballSprites.ballID))
+				if (usedBallDictionary.ContainsKey(ballSprites.ballID) && BossContainer.instance.GetAllLockedBosses().Exists(boss => !usedBallDictionary.ContainsKey(boss.ballSpecificData.ballID)))
 				{
 					continue;
 				}

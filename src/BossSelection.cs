@@ -273,8 +273,8 @@ public class BossSelection : MonoBehaviour
 
     public void UnlockKnife()
     {
-        // The unlock roulette starts only when the 500 coins are paid.
-        if (PlayerPrefManager.Coins >= 500)
+        // The unlock roulette starts only when a boss is left locked and the 500 coins are paid.
+        if (PlayerPrefManager.Coins >= 500 && BossContainer.instance.GetAllLockedKnivesCount() > 0)
         {
             PlayerPrefManager.Coins -= 500;
             EconomyManager.instance.UpdateCoinsText();

@@ -44,7 +44,7 @@ public class KnifeContainer : MonoBehaviour
     }
     /// <summary>
     /// Marks a random locked non-secret knife unlocked in the persistent data only; its isLocked
-    /// field stays true until reload. Throws when no locked knife remains.
+    /// field stays true until reload. KnifeSelection.UnlockKnife draws only while one is left.
     /// </summary>
     public KnifeItemData GetRandomLockedKnife()
     {

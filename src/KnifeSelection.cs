@@ -160,11 +160,11 @@ public class KnifeSelection : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the price and runs the roulette; with too few coins nothing happens.
+    /// Takes the price and runs the roulette; with too few coins or no knife left locked nothing happens.
     /// </summary>
     public void UnlockKnife()
     {
-        if (PlayerPrefManager.Coins < unlockKnifePrice)
+        if (PlayerPrefManager.Coins < unlockKnifePrice || KnifeContainer.instance.GetAllLockedKnives().Count == 0)
         {
             return;
         }

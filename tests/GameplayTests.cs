@@ -123,6 +123,33 @@ public class GameplayTests
     }
 
     [Fact]
+    public void OnceEveryLockedBossWasMetThisSessionTheFightBringsOneAgain()
+    {
+        var session = Session.AtHome();
+        foreach (BossItemData locked in BossContainer.instance.GetAllLockedBosses().Where(b => b.ballSpecificData.ballName != "Jackfruit")) locked.ballSpecificData.isLocked = false;
+        session.Run("click PlayButton");
+        Assert.Equal("Jackfruit", session.ReachBoss().bossItemData.ballSpecificData.ballName);
+        session.Run("throw miss", "wait 0.2", "throw miss", "wait 0.2", "throw miss", "wait 0.6", "click RestartButton");
+
+        var fight = System.Threading.Tasks.Task.Run(() => session.ReachBoss());
+
+        Assert.True(fight.Wait(System.TimeSpan.FromSeconds(60)));
+        Assert.Equal("Jackfruit", fight.Result.bossItemData.ballSpecificData.ballName);
+    }
+
+    [Fact]
+    public void WithNoBossLeftLockedTheFightStartsWithAnUnlockedOne()
+    {
+        var session = Session.AtHome();
+        foreach (BossItemData locked in BossContainer.instance.GetAllLockedBosses()) locked.ballSpecificData.isLocked = false;
+        session.Run("click PlayButton");
+
+        BossBall boss = session.ReachBoss();
+
+        Assert.NotEqual(BossSelectionType.SECRET, boss.bossItemData.bossType);
+    }
+
+    [Fact]
     public void AfterTheLastStagesBossTheHomeScreenAndPlayStartsStageOneAgain()
     {
         var session = Session.Playing();

@@ -86,6 +86,22 @@ public class ShopTests
     }
 
     [Fact]
+    public void WithNothingLeftToUnlockTheShopsUnlockButtonsDoNothing()
+    {
+        var session = Session.AtHome();
+        foreach (BossItemData locked in BossContainer.instance.GetAllLockedBosses()) locked.ballSpecificData.isLocked = false;
+        foreach (KnifeItemData locked in KnifeContainer.instance.GetAllLockedKnives()) locked.isLocked = false;
+        PlayerPrefManager.Coins = 1000;
+
+        session.Run("click BossShopButton", "wait 1", "click UnlockBossButton", "wait 6", "click BossShopBackButton", "wait 1");
+        session.Run("click KnifeShopButton", "wait 1", "click UnlockKnifeButton", "wait 6");
+
+        Assert.Equal(1000, PlayerPrefManager.Coins);
+        Assert.False(BossSelection.instance.unlockknifeUI.activeSelf);
+        Assert.False(Knives.unlockknifeUI.activeSelf);
+    }
+
+    [Fact]
     public void ABossCellShowsItsNameAndHealthOrItsSecretRequirement()
     {
         var session = Session.AtHome();
