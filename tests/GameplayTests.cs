@@ -123,7 +123,7 @@ public class GameplayTests
     }
 
     [Fact]
-    public void OnceEveryLockedBossWasMetThisSessionTheFightBringsOneAgain()
+    public async System.Threading.Tasks.Task OnceEveryLockedBossWasMetThisSessionTheFightBringsOneAgain()
     {
         var session = Session.AtHome();
         foreach (BossItemData locked in BossContainer.instance.GetAllLockedBosses().Where(b => b.ballSpecificData.ballName != "Jackfruit")) locked.ballSpecificData.isLocked = false;
@@ -131,10 +131,9 @@ public class GameplayTests
         Assert.Equal("Jackfruit", session.ReachBoss().bossItemData.ballSpecificData.ballName);
         session.Run("throw miss", "wait 0.2", "throw miss", "wait 0.2", "throw miss", "wait 0.6", "click RestartButton");
 
-        var fight = System.Threading.Tasks.Task.Run(() => session.ReachBoss());
+        BossBall again = await System.Threading.Tasks.Task.Run(() => session.ReachBoss()).WaitAsync(System.TimeSpan.FromSeconds(60));
 
-        Assert.True(fight.Wait(System.TimeSpan.FromSeconds(60)));
-        Assert.Equal("Jackfruit", fight.Result.bossItemData.ballSpecificData.ballName);
+        Assert.Equal("Jackfruit", again.bossItemData.ballSpecificData.ballName);
     }
 
     [Fact]
