@@ -8,11 +8,11 @@ using KnnifeUnlockingRequirement = SecretKnifeUnlocker.KnnifeUnlockingRequiremen
 /// </summary>
 public static class Catalogue
 {
-    /// <summary>Three stages of two waves; each number is a ball's ID.</summary>
+    /// <summary>Three stages of two or three waves; each number is a ball's ID.</summary>
     public static readonly int[][][] Stages =
     {
         new[] { new[] { 0, 1, 2 }, new[] { 3, 4, 0 } },
-        new[] { new[] { 1, 2, 3 }, new[] { 4, 0, 1 } },
+        new[] { new[] { 1, 2, 3 }, new[] { 4, 0, 1 }, new[] { 2, 3 } },
         new[] { new[] { 2, 3, 4 }, new[] { 0, 1, 2 } },
     };
 

@@ -37,9 +37,7 @@ public class BallSpriteTransforms
         sprite1.GetComponent<DestroyGameObjectAfterTime>().enabled = true;
         sprite2.GetComponent<DestroyGameObjectAfterTime>().enabled = true;
 
-        // Each force is the half's world position plus or minus its right axis times
-        // forceMultiplier, so it also depends on where the half sits in the world.
-        sprite1rigidbody.AddForce(sprite1.position - sprite1.right * forceMultiplier, ForceMode2D.Impulse);
-        sprite2rigidbody.AddForce(sprite2.position + sprite2.right * forceMultiplier, ForceMode2D.Impulse);
+        sprite1rigidbody.AddForce(-sprite1.right * forceMultiplier, ForceMode2D.Impulse);
+        sprite2rigidbody.AddForce(sprite2.right * forceMultiplier, ForceMode2D.Impulse);
     }
 }

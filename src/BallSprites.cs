@@ -13,9 +13,7 @@ public class BallsContainer : MonoBehaviour
     public BallSprites GetRandomBall()
     {
         BallSprites ballSprite;
-        // The key is the list count modulo 1000, not a random number, so the same entry comes back
-        // on every call. For 5 balls the lookup is ID 5.
-        if (ballSpritesDictionary.TryGetValue(totalBalls % 1000, out ballSprite))
+        if (ballSpritesDictionary.TryGetValue(Random.Range(0, totalBalls), out ballSprite))
         {
             return ballSprite;
         }

@@ -6,7 +6,7 @@ public static class HelperClass
     public static Vector3 DrawCirclePoints (int i, float radius, Vector3 center, int points)
     {
         float angle = 360 / points;
-        Vector3 vectorFinal = new Vector3(radius * Mathf.Deg2Rad * Mathf.Cos(i + 1 * angle), radius * Mathf.Deg2Rad * Mathf.Sin(i * angle), 0);
+        Vector3 vectorFinal = center + new Vector3(radius * Mathf.Cos(i * angle * Mathf.Deg2Rad), radius * Mathf.Sin(i * angle * Mathf.Deg2Rad), 0);
         return vectorFinal;
     }
     public static Vector3 RandomCircle(Vector3 center, float radius)

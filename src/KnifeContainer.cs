@@ -90,9 +90,7 @@ public class KnifeContainer : MonoBehaviour
         switch (knifeType)
         {
             case KnifeSelectionType.COMMON:
-                // The index equals the list size, one past the last element, so these loops return
-                // null.
-                randomIndex = totalCommonKnivesCount % 1000;
+                randomIndex = UnityEngine.Random.Range(0, totalCommonKnivesCount);
 
 
                 for (int i = 0; i < commonKnives.Count; i++)
@@ -104,7 +102,7 @@ public class KnifeContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.EPIC:
-                randomIndex = totalepicKnivesCount % 1000;
+                randomIndex = UnityEngine.Random.Range(0, totalepicKnivesCount);
 
                 for (int i = 0; i < epicKnives.Count; i++)
                 {
@@ -115,25 +113,24 @@ public class KnifeContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.RARE:
-                randomIndex = totalrareKnivesCount % 1000;
-
-                // The RARE case searches epicKnives, and SECRET searches rareKnives.
-                for (int i = 0; i < epicKnives.Count; i++)
-                {
-                    if (epicKnives[i].isLocked && i == randomIndex)
-                    {
-                        return epicKnives[i];
-                    }
-                }
-                break;
-            case KnifeSelectionType.SECRET:
-                randomIndex = totalsecretKnivesCount % 1000;
+                randomIndex = UnityEngine.Random.Range(0, totalrareKnivesCount);
 
                 for (int i = 0; i < rareKnives.Count; i++)
                 {
                     if (rareKnives[i].isLocked && i == randomIndex)
                     {
                         return rareKnives[i];
+                    }
+                }
+                break;
+            case KnifeSelectionType.SECRET:
+                randomIndex = UnityEngine.Random.Range(0, totalsecretKnivesCount);
+
+                for (int i = 0; i < secretKnives.Count; i++)
+                {
+                    if (secretKnives[i].isLocked && i == randomIndex)
+                    {
+                        return secretKnives[i];
                     }
                 }
                 break;

@@ -144,6 +144,8 @@ public class LevelManager : MonoBehaviour
             levelInfo.levelNumber++;
             // levelNumber counts from 1, so the wave list comes from index levelNumber - 1.
             levelInfo.wavesList = levelInfo.levelData.levelWaves[levelInfo.levelNumber - 1].waves;
+            levelInfo.totalWaves = levelInfo.wavesList.Count;
+            levelInfo.levelProgressSlider.maxValue = levelInfo.totalWaves;
         }
     }
     private void BossDefeated(GameObject bossBall)

@@ -15,10 +15,10 @@ public class MenuAnimatorScript : MonoBehaviour
     void Start()
     {
         CustomAdsManager.ShowMainMenuAd();
-        playerSpriteRenderer = GameManager.instance.player.GetComponent<SpriteRenderer>();
     }
     private void OnEnable()
     {
+        playerSpriteRenderer = GameManager.instance.player.GetComponent<SpriteRenderer>();
         GameManager.instance.player.GetComponent<Knife>().SetMainMenuScale();
     }
 

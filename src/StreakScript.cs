@@ -164,7 +164,7 @@ public class StreakScript : MonoBehaviour
 
     private void ResetColorToDefault()
     {
-        StartCoroutine("ResetColorRoutine", 3f);
+        StartCoroutine("ResetColorRoutine");
     }
 
     /// <summary>

@@ -146,9 +146,7 @@ public class TaskContainer : MonoBehaviour
     public TaskItemData GetRandomTask()
     {
         TaskItemData task;
-        // The key is totalTasksCount modulo 1000, which is the list count, not a random index;
-        // when IDs run 0 to count-1 that key is absent, and task comes back null.
-        if (taskItemsDictionary.TryGetValue(totalTasksCount % 1000, out task))
+        if (taskItemsDictionary.TryGetValue(UnityEngine.Random.Range(0, totalTasksCount), out task))
         {
             return (task);
         }

@@ -61,7 +61,7 @@ public class TrophiesScript : MonoBehaviour
             instance = this;
         }
 
-        // The tween may be absent, and UpdateClaimButtonBasedOnReward checks for null.
+        // The tween may be absent, and UpdateClaimButtonBasedOnReward and ClaimReward check for null.
         buttonTween = claimRewardButton.GetComponent<DOTweenAnimation>();
     }
 
@@ -160,7 +160,8 @@ public class TrophiesScript : MonoBehaviour
             }
             completedTasks.Clear();
             claimRewardButton.interactable = false;
-            buttonTween.DOPause();
+            if (buttonTween != null)
+                buttonTween.DOPause();
             trophiesNotificationImage.gameObject.SetActive(false);
         }
     }

@@ -447,8 +447,9 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            MethodInfo method = (value != null ? Engine.FindMethod(GetType(), methodName, 1) : null) ?? Engine.FindMethod(GetType(), methodName, 0);
-            object[] args = method.GetParameters().Length == 1 ? new[] { value } : null;
+            MethodInfo method = Engine.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+            if (method == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such method takes " + (value != null ? "1 parameter" : "no parameters")); return null; }
+            object[] args = value != null ? new[] { value } : null;
             return StartCoroutine((IEnumerator)method.Invoke(this, args));
         }
 

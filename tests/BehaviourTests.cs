@@ -29,6 +29,8 @@ public class BehaviourTests
         Assert.False(sliceText.gameObject.activeSelf);
         Assert.Equal(ballTextHome, ballText.transform.localPosition);
         Assert.Equal(Vector3.one, sliceText.transform.localScale);
+        session.Run("wait 3.5");
+        Assert.Equal(GameManager.instance.streakScript.normalBGColor, UIManager.instance.streakUI.streakBG.color);
 
         session.Run("throw miss");
         Assert.False(shake.isPlaying);
@@ -39,7 +41,10 @@ public class BehaviourTests
     {
         var session = Session.AtHome();
         session.Run("click PlayButton", "throw hit");
-        Assert.Equal(2, Engine.Objects.Count(o => o.name.StartsWith("Half") && o.transform.parent == null));
+        Rigidbody2D[] halves = Engine.Objects.Where(o => o.name.StartsWith("Half") && o.transform.parent == null).Select(o => o.GetComponent<Rigidbody2D>()).ToArray();
+        Assert.Equal(2, halves.Length);
+        Assert.Equal(Vector2.zero, halves[0].velocity + halves[1].velocity);
+        Assert.NotEqual(Vector2.zero, halves[1].velocity);
 
         session.Run("throw hit");
         Transform coin = EconomyManager.instance.coinsData.coinsList[0];

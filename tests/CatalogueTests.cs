@@ -31,6 +31,22 @@ public class CatalogueTests
     }
 
     [Fact]
+    public void RandomPicksComeFromTheirOwnListsAndCirclePointsLieOnTheCircleAroundTheCentre()
+    {
+        Session.AtHome();
+        KnifeContainer knives = KnifeContainer.instance;
+
+        Assert.Contains(knives.GetRandomKnife(KnifeSelectionType.EPIC), knives.epicKnives);
+        Assert.Contains(knives.GetRandomKnife(KnifeSelectionType.RARE), knives.rareKnives);
+        Assert.Contains(knives.GetRandomKnife(KnifeSelectionType.SECRET), knives.secretKnives);
+        Assert.Contains(TaskContainer.instance.GetRandomTask(), TaskContainer.instance.taskItemsList);
+        Assert.Contains(BallsContainer.instance.GetRandomBall(), BallsContainer.instance.ballSprites);
+        Vector3 point = HelperClass.DrawCirclePoints(1, 2f, new Vector3(1, 1, 0), 4);
+        Assert.Equal(1f, point.x, 4);
+        Assert.Equal(3f, point.y, 4);
+    }
+
+    [Fact]
     public void UpdateSpeedTunesEachBossTypeByRarityAndLeavesSecretBossesAlone()
     {
         Session.AtHome();

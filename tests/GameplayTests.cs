@@ -120,6 +120,11 @@ public class GameplayTests
         Assert.Equal("STAGE 2", UIManager.instance.levelUI.levelNameText.text);
         Assert.Equal(Catalogue.Stages[1][0].Length, Session.Live<SimpleBall>().Length);
         Assert.Equal(3, Play.Level.totalLives);
+        Assert.Equal(Catalogue.Stages[1].Length, Play.Level.levelProgressSlider.maxValue);
+        session.ClearWave();
+        session.ClearWave();
+        Assert.Equal(2, Play.Level.currentWaveIndex);
+        Assert.False(Play.Level.isLevelComplete);
     }
 
     [Fact]

@@ -27,6 +27,22 @@ public class MenuAndButtonTests
     }
 
     [Fact]
+    public void AMenuFirstSlidWhileInactiveWakesHidesTheKnifeAwayFromHomeAndMoves()
+    {
+        var session = Session.AtHome();
+        var go = new GameObject("OtherMenu");
+        go.SetActive(false);
+        MenuAnimatorScript menu = go.AddComponent<MenuAnimatorScript>();
+        menu.positionData.AddRange(new[] { 6f, 0f });
+
+        menu.LerpToPosition(0);
+
+        Assert.False(GameManager.instance.player.GetComponent<SpriteRenderer>().enabled);
+        session.Run("wait 1.1");
+        Assert.Equal(6f, go.transform.localPosition.x, 2);
+    }
+
+    [Fact]
     public void AdLinkAndAnalyticsButtonsCallTheirServices()
     {
         var session = Session.AtHome();

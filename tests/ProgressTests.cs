@@ -38,6 +38,22 @@ public class ProgressTests
     }
 
     [Fact]
+    public void ClaimingPaysEveryDoneTaskAlsoWhenTheClaimButtonHasNoTween()
+    {
+        var session = Session.AtHome();
+        Object.Destroy(TrophiesScript.instance.claimRewardButton.GetComponent<DG.Tweening.DOTweenAnimation>());
+        session.Run("wait 0.1");
+        Engine.SendMessage(TrophiesScript.instance.gameObject, "Awake", null);
+        session.Run("click PlayButton", "throw hit", "wait 0.2", "throw hit", "wait 0.2", "throw hit", "wait 2.5");
+        int coins = PlayerPrefManager.Coins;
+
+        session.Run("click ClaimRewardButton");
+
+        Assert.Equal(coins + Row(TaskType.SLICEENEMYBALLS).m_ItemData.taskReward + Row(TaskType.SLICESTREAK).m_ItemData.taskReward, PlayerPrefManager.Coins);
+        Assert.False(TrophiesScript.instance.trophiesNotificationImage.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void SkipFinishesATaskByRewardedVideoOrSaysNoVideoIsAvailable()
     {
         var session = Session.AtHome();
