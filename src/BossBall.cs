@@ -56,12 +56,13 @@ public class BossBall : Ball
     }
 
     /// <summary>
-    /// Any boss hit stops the pending speed Invokes, flips direction and lets the next Update
-    /// reapply the movement for the type.
+    /// Any boss hit stops the pending speed Invokes and routines, flips direction and lets the next
+    /// Update reapply the movement for the type.
     /// </summary>
     void BallHit(GameObject hitObject, Vector3 hitPoint)
     {
         CancelInvoke();
+        StopAllCoroutines();
         bossHitParticle.Play();
         rotationValuesUpdated = false;
         changeDirection = !changeDirection;
@@ -72,12 +73,14 @@ public class BossBall : Ball
 
         if (this.transform != null)
         {
-            // Stops one short of childCount, so the last child is never freed.
-            for (int i = 0; i < this.transform.childCount - 1; i++)
+            // Backwards, as unparenting moves the later children down. The freed knives get their
+            // timed destroy, as they no longer go with the boss.
+            for (int i = this.transform.childCount - 1; i >= 0; i--)
             {
                 if (this.transform.GetChild(i).GetComponent<Rigidbody>())
                 {
                     this.transform.GetChild(i).GetComponent<Rigidbody>().isKinematic = false;
+                    this.transform.GetChild(i).GetComponent<DestroyGameObjectAfterTime>().enabled = true;
                     this.transform.GetChild(i).parent = null;
                 }
             }
@@ -151,8 +154,7 @@ public class BossBall : Ball
 
                 if (rotationValuesUpdated == false)
                 {
-                    // After each hit a new coroutine starts while older ones run on, because
-                    // BallHit does not stop coroutines.
+                    // After each hit a new coroutine starts; BallHit has stopped the older one.
                     StartCoroutine(IncreaseRotationHSRoutine(hide:true));
                     rotationValuesUpdated = true;
                 }
@@ -195,13 +197,12 @@ public class BossBall : Ball
 
         if (firstTime == false)
         {
-            // The multiplier applies only to the negative branch, so speed is defaultRotationSpeed
-            // one way and scaled the other.
-            rotationSpeed = changeDirection == true ? defaultRotationSpeed : -defaultRotationSpeed * m_bossBallSprites.rotationSpeedMultiplier;
+            // The sign follows changeDirection, and the multiplier scales both ways.
+            rotationSpeed = (changeDirection == true ? defaultRotationSpeed : -defaultRotationSpeed) * m_bossBallSprites.rotationSpeedMultiplier;
             firstTime = true;
         }
 
-        autoMoveAndRotate.rotateDegreesPerSecond.value.z =  changeDirection == true ?  rotationSpeed :  -rotationSpeed;
+        autoMoveAndRotate.rotateDegreesPerSecond.value.z = rotationSpeed;
         // IncreaseSpeed and SlowDown call each other through Invoke, each waiting a random time
         // between its base time and twice that.
         Invoke("SlowDown", Random.Range(m_bossBallSprites.fastSpeedTime , m_bossBallSprites.fastSpeedTime * 2));
@@ -219,7 +220,7 @@ public class BossBall : Ball
             firstTime = true;
         }
 
-        autoMoveAndRotate.rotateDegreesPerSecond.value.z = changeDirection == true ? rotationSpeed : -rotationSpeed;
+        autoMoveAndRotate.rotateDegreesPerSecond.value.z = rotationSpeed;
 
         Invoke("IncreaseSpeed", Random.Range(m_bossBallSprites.slowDownTime, m_bossBallSprites.slowDownTime * 2));
     }
@@ -266,8 +267,8 @@ public class BossBall : Ball
             }
             else
             {
-                rotationSpeed = changeDirection == true ? defaultRotationSpeed : -defaultRotationSpeed * m_bossBallSprites.rotationSpeedMultiplier;
-                autoMoveAndRotate.rotateDegreesPerSecond.value.z = changeDirection == true ? rotationSpeed : -rotationSpeed;
+                rotationSpeed = (changeDirection == true ? defaultRotationSpeed : -defaultRotationSpeed) * m_bossBallSprites.rotationSpeedMultiplier;
+                autoMoveAndRotate.rotateDegreesPerSecond.value.z = rotationSpeed;
             }
 
             yield return new WaitForSeconds(2.0f);

@@ -62,14 +62,14 @@ public class BossContainer : MonoBehaviour
         return selectedCommonBosses;
     }
     /// <summary>
-    /// Keeps drawing random entries until exactly bossesToUnlock locked bosses have been unlocked.
-    /// If fewer locked bosses exist than requested, the loop never ends.
+    /// Keeps drawing random entries until bossesToUnlock locked bosses have been unlocked, or none
+    /// is left locked.
     /// </summary>
     public List<BossItemData> UnlockAndGetBosses(int bossesToUnlock)
     {
         System.Random random = new System.Random();
         List<BossItemData> selectedCommonBosses = new List<BossItemData>();
-        while (selectedCommonBosses.Count != bossesToUnlock)
+        while (selectedCommonBosses.Count != bossesToUnlock && BossItemDatasDictionary.Values.Any(boss => boss.ballSpecificData.isLocked))
         {
           
             // ElementAt walks the dictionary each time, so every draw costs time in proportion to
@@ -180,9 +180,6 @@ public class BossContainer : MonoBehaviour
 
         return selectedCustomObj;
     }
-    /// <summary>
-    /// SECRET maps to rareBoss here, not secretBoss.
-    /// </summary>
     public List<BossItemData> GetAllKnivesByType(KnifeSelectionType bossType)
     {
         switch (bossType)
@@ -194,7 +191,7 @@ public class BossContainer : MonoBehaviour
             case KnifeSelectionType.RARE:
                 return rareBoss;
             case KnifeSelectionType.SECRET:
-                return rareBoss;
+                return secretBoss;
             default:
                 break;
         }
@@ -202,17 +199,13 @@ public class BossContainer : MonoBehaviour
         return null;
     }
 
-    /// <summary>
-    /// The index is the list size modulo 1000, which is one past the last element, so the loops
-    /// never match and the result is null.
-    /// </summary>
     public BossItemData GetRandomKnife(KnifeSelectionType bossType)
     {
         int randomIndex = 0;
         switch (bossType)
         {
             case KnifeSelectionType.COMMON:
-                randomIndex = totalCommonKnivesCount % 1000;
+                randomIndex = UnityEngine.Random.Range(0, totalCommonKnivesCount);
 
 
                 for (int i = 0; i < commonBoss.Count; i++)
@@ -224,7 +217,7 @@ public class BossContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.EPIC:
-                randomIndex = totalepicKnivesCount % 1000;
+                randomIndex = UnityEngine.Random.Range(0, totalepicKnivesCount);
 
                 for (int i = 0; i < epicBoss.Count; i++)
                 {
@@ -235,7 +228,7 @@ public class BossContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.RARE:
-                randomIndex = totalrareKnivesCount % 1000;
+                randomIndex = UnityEngine.Random.Range(0, totalrareKnivesCount);
 
                 for (int i = 0; i < rareBoss.Count; i++)
                 {
@@ -246,13 +239,13 @@ public class BossContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.SECRET:
-                randomIndex = totalsecretKnivesCount % 1000;
+                randomIndex = UnityEngine.Random.Range(0, totalsecretKnivesCount);
 
-                for (int i = 0; i < rareBoss.Count; i++)
+                for (int i = 0; i < secretBoss.Count; i++)
                 {
-                    if (rareBoss[i].ballSpecificData.isLocked && i == randomIndex)
+                    if (secretBoss[i].ballSpecificData.isLocked && i == randomIndex)
                     {
-                        return rareBoss[i];
+                        return secretBoss[i];
                     }
                 }
                 break;
@@ -541,13 +534,15 @@ public class BossContainer : MonoBehaviour
         }
     }
     /// <summary>
-    /// Copies saved flags by position, not by ID, so saved lists must be in the same order and at
-    /// least as long as the item lists.
+    /// Copies saved flags by position, not by ID, so saved lists must be in the same order; a boss
+    /// added after the save gets its status from the catalogue.
     /// </summary>
     void PopulateList(List<BossItemData> listToPopulate, List<BossLockedStatus> newList)
     {
         for (int i = 0; i < listToPopulate.Count; i++)
         {
+            if (i == newList.Count)
+                newList.Add(new BossLockedStatus { ID = listToPopulate[i].ballSpecificData.ballID, isLocked = listToPopulate[i].ballSpecificData.isLocked, isSelected = listToPopulate[i].ballSpecificData.isSelected });
             listToPopulate[i].ballSpecificData.isLocked = newList[i].isLocked;
             listToPopulate[i].ballSpecificData.isSelected = newList[i].isSelected;
 

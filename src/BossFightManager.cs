@@ -172,8 +172,8 @@ public class BossFightManager : MonoBehaviour
 		bossBall.reactionSpriteImage.enabled = false;
 		// Children that have a Rigidbody are the stuck knives. They become physical, get a timed
 		// destroy and are unparented so they outlive the boss, which is destroyed one second
-		// later.
-		for (int i = 0; i < bossBall.transform.childCount; i++)
+		// later. The loop runs backwards, as unparenting moves the later children down.
+		for (int i = bossBall.transform.childCount - 1; i >= 0; i--)
 		{
 			if ((bool)bossBall.transform.GetChild(i).GetComponent<Rigidbody>())
 			{

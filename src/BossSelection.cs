@@ -105,7 +105,7 @@ public class BossSelection : MonoBehaviour
         secretKnifesToUnlock = KnifeContainer.instance.GetAllKnivesByType(KnifeSelectionType.SECRET);
         currentKnifeToUnlockImage.sprite = secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeSprite;
         // The starting counter shows the raw unlocked total, while UpdateUnlockedBosses later
-        // divides it by the reward index.
+        // leaves out the bosses of the rewards already claimed.
         bossKilledText.text = unlockedBosses.ToString() + "/" + unlockRequiredToClaim.ToString();
 
         instantiatedKnives = new List<BossItem>();
@@ -473,19 +473,18 @@ public class BossSelection : MonoBehaviour
         unlockedBosses = BossContainer.instance.GetAllUnlockedKnivesCount();
 
         print("UB" + unlockedBosses);
-        // The reward unlocks when the total divided by (index+1) is exactly 8. For example, at
-        // index 1 a total of 16 or 17 gives 8. Integer division makes each band as wide as
-        // index+1.
-        if (unlockedBosses / (currentKnifeToUnlockIndex + 1) == unlockRequiredToClaim)
+        // The reward unlocks once the total reaches 8 for each reward, claimed ones included. For
+        // example, at index 1 a total of 16 or more.
+        if (unlockedBosses / (currentKnifeToUnlockIndex + 1) >= unlockRequiredToClaim)
         {
             claimRewardButton.interactable = true;
             claimButtonTween.DOPlay();
             notificationImage.gameObject.SetActive(true);
         }
 
-        // Listeners get the raw unlocked total, not the per-reward count shown on screen.
+        // Listeners get the raw unlocked total, not the count since the last claim shown on screen.
         eventMaster.bossesDiscoveredEvent?.Invoke(unlockedBosses);
-        bossKilledText.text = (unlockedBosses / (currentKnifeToUnlockIndex + 1)).ToString() + "/" + unlockRequiredToClaim.ToString();
+        bossKilledText.text = (unlockedBosses - currentKnifeToUnlockIndex * unlockRequiredToClaim).ToString() + "/" + unlockRequiredToClaim.ToString();
     }
 
     public void UnlockRandomBosses(int bossCountToUnlock)
@@ -511,10 +510,9 @@ public class BossSelection : MonoBehaviour
         notificationImage.gameObject.SetActive(false);
 
         KnifeSelection.instance.UnlockKnifeByID(secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeID);
-        // Only the displayed counter resets. The next check divides the container total again.
+        // Only the displayed counter resets. The next check reads the container total again.
         unlockedBosses = 0;
         bossKilledText.text = unlockedBosses.ToString() + "/" + unlockRequiredToClaim.ToString();
-        currentKnifeToUnlockImage.sprite = secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeSprite;
         currentKnifeToUnlockIndex++;
 
         if (currentKnifeToUnlockIndex == secretKnifesToUnlock.Count)
@@ -522,5 +520,7 @@ public class BossSelection : MonoBehaviour
             claimRewardUI.SetActive(false);
             claimRewardButton.gameObject.SetActive(false);
         }
+        else
+            currentKnifeToUnlockImage.sprite = secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeSprite;
     }
 }

@@ -264,12 +264,14 @@ public class KnifeContainer : MonoBehaviour
         }
     }
     /// <summary>
-    /// Positional copy; a saved list shorter than the item list throws.
+    /// Positional copy; a knife added after the save gets its status from the catalogue.
     /// </summary>
     void PopulateList(List<KnifeItemData> listToPopulate, List<KnifeLockedStatus> newList)
     {
         for (int i = 0; i < listToPopulate.Count; i++)
         {
+            if (i == newList.Count)
+                newList.Add(new KnifeLockedStatus { ID = listToPopulate[i].knifeID, isLocked = listToPopulate[i].isLocked, isSelected = listToPopulate[i].isSelected });
             listToPopulate[i].isLocked = newList[i].isLocked;
             listToPopulate[i].isSelected = newList[i].isSelected;
            

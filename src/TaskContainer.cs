@@ -300,13 +300,15 @@ public class TaskContainer : MonoBehaviour
     }
 
     /// <summary>
-    /// Pairs entries by index, not ID, so both lists must share the same order, and newList must be
-    /// at least as long as listToPopulate.
+    /// Pairs entries by index, not ID, so both lists must share the same order; a task added after
+    /// the save gets its status from the task list.
     /// </summary>
     void PopulateList(List<TaskItemData> listToPopulate, List<TaskStatus> newList)
     {
         for (int i = 0; i < listToPopulate.Count; i++)
         {
+            if (i == newList.Count)
+                newList.Add(new TaskStatus { ID = listToPopulate[i].itemID, progress = listToPopulate[i].taskCurrentProgress, isComplete = listToPopulate[i].isTaskCompleted, isClaimed = listToPopulate[i].isRewardClaimed });
             listToPopulate[i].isTaskCompleted = newList[i].isComplete;
             listToPopulate[i].isRewardClaimed = newList[i].isClaimed;
             listToPopulate[i].taskCurrentProgress = newList[i].progress;

@@ -107,6 +107,9 @@ public class GameplayTests
 
         session.DefeatBoss(boss);
 
+        GameObject[] stuckKnives = Engine.Objects.Where(o => o.tag == GlobalStringsContainer.BOSSKNIFE && o.activeInHierarchy).ToArray();
+        Assert.Equal(boss.bossItemData.ballSpecificData.healthCount, stuckKnives.Length);
+        Assert.All(stuckKnives, k => Assert.False(k.GetComponent<Rigidbody>().isKinematic));
         Assert.InRange(PlayerPrefManager.Coins - coins, 10, 60);
         Assert.False(BossContainer.instance.GetKnifeByID(id).ballSpecificData.isLocked);
         Assert.Contains(BossContainer.instance.bossPersistentData.commonBossDataList
@@ -125,20 +128,41 @@ public class GameplayTests
         session.ClearWave();
         Assert.Equal(2, Play.Level.currentWaveIndex);
         Assert.False(Play.Level.isLevelComplete);
+        Assert.DoesNotContain(Engine.Objects, o => o.tag == GlobalStringsContainer.BOSSKNIFE && o.activeInHierarchy);
     }
 
     [Fact]
     public async System.Threading.Tasks.Task OnceEveryLockedBossWasMetThisSessionTheFightBringsOneAgain()
     {
         var session = Session.AtHome();
-        foreach (BossItemData locked in BossContainer.instance.GetAllLockedBosses().Where(b => b.ballSpecificData.ballName != "Jackfruit")) locked.ballSpecificData.isLocked = false;
+        foreach (BossItemData boss in BossContainer.instance.commonBoss.Concat(BossContainer.instance.epicBoss)) boss.ballSpecificData.isLocked = false;
         session.Run("click PlayButton");
-        Assert.Equal("Jackfruit", session.ReachBoss().bossItemData.ballSpecificData.ballName);
-        session.Run("throw miss", "wait 0.2", "throw miss", "wait 0.2", "throw miss", "wait 0.6", "click RestartButton");
+        var met = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            met.Add(session.ReachBoss().bossItemData.ballSpecificData.ballName);
+            session.Run("throw miss", "wait 0.2", "throw miss", "wait 0.2", "throw miss", "wait 0.6", "click RestartButton");
+        }
+        Assert.Equal(3, met.Count);
 
         BossBall again = await System.Threading.Tasks.Task.Run(() => session.ReachBoss()).WaitAsync(System.TimeSpan.FromSeconds(60));
 
-        Assert.Equal("Jackfruit", again.bossItemData.ballSpecificData.ballName);
+        Assert.Equal(BossSelectionType.RARE, again.bossItemData.bossType);
+    }
+
+    [Fact]
+    public void AHitHideAndSeekBossGoesOnWithOneRoutineFromTheHit()
+    {
+        var session = Session.AtHome();
+        foreach (BossItemData boss in BossContainer.instance.GetAllLockedBosses()) boss.ballSpecificData.bossBallType = BossBallType.HIDEANDSEEK;
+        session.Run("click PlayButton");
+        BossBall hidden = session.ReachBoss();
+
+        session.Run("wait 1", "throw boss", "wait 4");
+
+        Assert.True(hidden.GetComponent<SpriteRenderer>().enabled);
+        session.Run("wait 1.2");
+        Assert.False(hidden.GetComponent<SpriteRenderer>().enabled);
     }
 
     [Fact]

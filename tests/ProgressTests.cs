@@ -118,6 +118,25 @@ public class ProgressTests
     }
 
     [Fact]
+    public void ASaveFromBeforeNewBossesKnivesAndTasksLoadsAndKeepsTheirNewStates()
+    {
+        var first = Session.AtHome();
+        BossSerializableData bosses = BossContainer.instance.bossPersistentData;
+        bosses.commonBossDataList.RemoveAt(bosses.commonBossDataList.Count - 1);
+        KnifeContainer.instance.knifePersistentData.commonKnives.RemoveAt(KnifeContainer.instance.knifePersistentData.commonKnives.Count - 1);
+        TaskContainer.instance.taskPersistentData.allTasks.RemoveAt(TaskContainer.instance.taskPersistentData.allTasks.Count - 1);
+        first.Host.Quit();
+
+        Session.AtHome(first.DataDir);
+        BossItemData newBoss = BossContainer.instance.commonBoss.Last();
+        BossSelection.instance.UnlockSecretBossByID(newBoss.ballSpecificData.ballID);
+
+        Assert.Contains(BossContainer.instance.bossPersistentData.commonBossDataList, s => s.ID == newBoss.ballSpecificData.ballID && !s.isLocked);
+        Assert.Equal(KnifeContainer.instance.commonKnives.Count, KnifeContainer.instance.knifePersistentData.commonKnives.Count);
+        Assert.Equal(TaskContainer.instance.taskItemsList.Count, TaskContainer.instance.taskPersistentData.allTasks.Count);
+    }
+
+    [Fact]
     public void TheHighScoreShowsAtHomeAndInPlayAndNeverFalls()
     {
         var session = Session.AtHome();

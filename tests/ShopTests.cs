@@ -6,12 +6,12 @@ public class ShopTests
 {
     static KnifeSelection Knives => KnifeSelection.instance;
 
-    /// <summary>A session at home whose saved data has seven bosses discovered, one short of the reward.</summary>
-    static Session SevenBossesDiscovered()
+    /// <summary>A session at home whose saved data has the given number of bosses discovered.</summary>
+    static Session BossesDiscovered(int count)
     {
         var first = Session.AtHome();
         BossSerializableData saved = BossContainer.instance.bossPersistentData;
-        foreach (BossLockedStatus status in saved.commonBossDataList.Concat(saved.epicBossDataList).Take(7)) status.Unlock();
+        foreach (BossLockedStatus status in saved.commonBossDataList.Concat(saved.epicBossDataList).Concat(saved.rareBossDataList).Take(count)) status.Unlock();
         first.Host.Quit();
         return Session.AtHome(first.DataDir);
     }
@@ -70,7 +70,7 @@ public class ShopTests
     [Fact]
     public void EveryEighthDiscoveredBossLetsTheRewardUnlockTheNextSecretKnifeAndSecretKnivesMeetTheirRequirements()
     {
-        var session = SevenBossesDiscovered();
+        var session = BossesDiscovered(7);
         Assert.False(BossSelection.instance.claimRewardButton.interactable);
         session.Run("click PlayButton");
         session.DefeatBoss(session.ReachBoss());
@@ -83,6 +83,28 @@ public class ShopTests
         session.Run("click ClaimKnifeButton");
         Assert.False(KnifeContainer.instance.GetKnifeByID(200).isLocked);
         Assert.Contains(KnifeContainer.instance.knifePersistentData.secretKnives, s => s.ID == 200 && !s.isLocked);
+    }
+
+    [Fact]
+    public void BossesDiscoveredPastTheEighthStillLetTheRewardBeClaimed()
+    {
+        var session = BossesDiscovered(9);
+        session.Run("click PlayButton");
+
+        session.DefeatBoss(session.ReachBoss());
+
+        Assert.True(BossSelection.instance.claimRewardButton.interactable);
+    }
+
+    [Fact]
+    public async System.Threading.Tasks.Task UnlockingMoreBossesThanAreLockedUnlocksEveryOneAndReturns()
+    {
+        Session.AtHome();
+
+        await System.Threading.Tasks.Task.Run(() => BossSelection.instance.UnlockRandomBosses(100)).WaitAsync(System.TimeSpan.FromSeconds(10));
+
+        Assert.Empty(BossContainer.instance.GetAllLockedBosses());
+        Assert.All(BossContainer.instance.secretBoss, b => Assert.False(b.ballSpecificData.isLocked));
     }
 
     [Fact]
@@ -141,7 +163,7 @@ public class ShopTests
     [Fact]
     public void ABossFoundByTheRouletteCountsAtOnceTowardsTheReward()
     {
-        var session = SevenBossesDiscovered();
+        var session = BossesDiscovered(7);
         PlayerPrefManager.Coins = 500;
 
         session.Run("click BossShopButton", "wait 1", "click UnlockBossButton", "wait 6");
