@@ -54,7 +54,9 @@ public static class HelperClass
     public static void SetLayerTo(GameObject layerObject, string newLayer, bool changeChildren)
     {
         layerObject.layer = LayerMask.NameToLayer(newLayer);
-        // Only immediate children change. Grandchildren keep their layer.
+        // Only immediate children change, and only when asked. Grandchildren keep their layer.
+        if (!changeChildren)
+            return;
         for (int i = 0; i < layerObject.transform.childCount; i++)
         {
             layerObject.transform.GetChild(i).gameObject.layer = LayerMask.NameToLayer(newLayer);

@@ -165,9 +165,7 @@ public class Knife : MonoBehaviour
                 eventMaster.knifeFiredEvent();
             }
             canRotate = false;
-            // Velocity is scaled by this frame's deltaTime, so launch speed depends on frame rate:
-            // 20 * 1/60 is about 0.33 units per second.
-            m_rigidbody2D.velocity = transform.up * moveSpeed * Time.deltaTime;
+            m_rigidbody2D.velocity = transform.up * moveSpeed;
 
         }
 

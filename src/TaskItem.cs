@@ -81,7 +81,7 @@ public class TaskItem : MonoBehaviour
     {
         if (m_ItemData != null)
         {
-            if(m_ItemData.taskType == TaskType.DEFEATBOSS)
+            if(m_ItemData.taskType == TaskType.DEFEATBOSS && !m_ItemData.isTaskCompleted)
             {
                 m_ItemData.taskCurrentProgress++;
                 SetData(m_ItemData);
@@ -95,7 +95,7 @@ public class TaskItem : MonoBehaviour
     {
         if (m_ItemData != null)
         {
-            if (m_ItemData.taskType == TaskType.COMPLETEMISSION)
+            if (m_ItemData.taskType == TaskType.COMPLETEMISSION && !m_ItemData.isTaskCompleted)
             {
                 m_ItemData.taskCurrentProgress++;
                 SetData(m_ItemData);
@@ -109,7 +109,7 @@ public class TaskItem : MonoBehaviour
     {
         if (m_ItemData != null)
         {
-            if (m_ItemData.taskType == TaskType.UNLOCKKNIVES)
+            if (m_ItemData.taskType == TaskType.UNLOCKKNIVES && !m_ItemData.isTaskCompleted)
             {
                 m_ItemData.taskCurrentProgress++;
                 SetData(m_ItemData);
@@ -121,13 +121,13 @@ public class TaskItem : MonoBehaviour
 
     /// <summary>
     /// Only events with isStreakOn true add progress, but completion is checked on every streak
-    /// event.
+    /// event until the task is complete.
     /// </summary>
     void IncrementSliceStreakCount(bool isStreakOn)
     {
         if (m_ItemData != null)
         {
-            if (m_ItemData.taskType == TaskType.SLICESTREAK)
+            if (m_ItemData.taskType == TaskType.SLICESTREAK && !m_ItemData.isTaskCompleted)
             {
                 if (isStreakOn)
                 {
@@ -144,7 +144,7 @@ public class TaskItem : MonoBehaviour
     {
         if (m_ItemData != null)
         {
-            if (m_ItemData.taskType == TaskType.PLAYGAMES)
+            if (m_ItemData.taskType == TaskType.PLAYGAMES && !m_ItemData.isTaskCompleted)
             {
                 m_ItemData.taskCurrentProgress++;
                 SetData(m_ItemData);
@@ -158,7 +158,7 @@ public class TaskItem : MonoBehaviour
     {
         if (m_ItemData != null)
         {
-            if (m_ItemData.taskType == TaskType.SLICEENEMYBALLS)
+            if (m_ItemData.taskType == TaskType.SLICEENEMYBALLS && !m_ItemData.isTaskCompleted)
             {
                 m_ItemData.taskCurrentProgress++;
                 SetData(m_ItemData);

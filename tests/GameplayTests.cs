@@ -27,6 +27,17 @@ public class GameplayTests
     }
 
     [Fact]
+    public void ATapLaunchesTheKnifeAtItsMoveSpeed()
+    {
+        var session = Session.Playing();
+        Knife knife = Session.One<Knife>();
+
+        session.Run(() => { Engine.Tap(); session.Host.Frame(); });
+
+        Assert.Equal(knife.moveSpeed, knife.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
+    }
+
+    [Fact]
     public void NoVibrationWhenItIsOff()
     {
         var session = Session.Playing();
