@@ -88,14 +88,14 @@ public class BossFightManager : MonoBehaviour
 			healthCount--;
 			// The stuck knife is parented to the boss so it rotates with it, and is tracked so its
 			// layer can be switched and it can be released on defeat.
-			GameObject gameObject = Object.Instantiate(bossKnifePrefab.gameObject, new Vector3(bossBall.GetCollider().bounds.center.x, bossBall.GetCollider().bounds.center.y, 0f) + bossKnifeSpawnOffset, Quaternion.identity, bossBall.transform);
-			gameObject.transform.up = GameManager.instance.player.up;
-			bossKnives.Add(gameObject);
-			if (!gameObject.gameObject.activeInHierarchy)
+			GameObject bossKnife = Object.Instantiate(bossKnifePrefab, new Vector3(bossBall.GetCollider().bounds.center.x, bossBall.GetCollider().bounds.center.y, 0f) + bossKnifeSpawnOffset, Quaternion.identity, bossBall.transform);
+			bossKnife.transform.up = GameManager.instance.player.up;
+			bossKnives.Add(bossKnife);
+			if (!bossKnife.activeInHierarchy)
 			{
-				gameObject.SetActive(value: true);
+				bossKnife.SetActive(value: true);
 			}
-			gameObject.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = GameManager.instance.player.GetComponent<SpriteRenderer>().sprite;
+			bossKnife.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = GameManager.instance.player.GetComponent<SpriteRenderer>().sprite;
 			BossContainer.instance.ShowBossSprite(bossBall.reactionSpriteImage, BOSS_Sprite_Type.SAD);
 		}
 		// This is checked separately rather than as an else, so the hit that brings health to zero
@@ -175,7 +175,7 @@ public class BossFightManager : MonoBehaviour
 		// later. The loop runs backwards, as unparenting moves the later children down.
 		for (int i = bossBall.transform.childCount - 1; i >= 0; i--)
 		{
-			if ((bool)bossBall.transform.GetChild(i).GetComponent<Rigidbody>())
+			if (bossBall.transform.GetChild(i).GetComponent<Rigidbody>())
 			{
 				bossBall.transform.GetChild(i).GetComponent<Rigidbody>().isKinematic = false;
 				bossBall.transform.GetChild(i).GetComponent<DestroyGameObjectAfterTime>().enabled = true;
@@ -184,7 +184,7 @@ public class BossFightManager : MonoBehaviour
 		}
 		foreach (Image bossHealthImage in bossFightUI.bossHealthImages)
 		{
-			bossHealthImage.transform.gameObject.SetActive(value: false);
+			bossHealthImage.gameObject.SetActive(value: false);
 		}
 		Object.Destroy(bossBall.gameObject, 1f);
 		CustomAdsManager.ShowGPEndAd();
@@ -209,8 +209,8 @@ public class BossFightManager : MonoBehaviour
 			bossHealthImage.transform.GetChild(0).GetComponent<Image>().enabled = true;
 		}
 		Vector3 position = GameManager.instance.ballRotateAroundTarget.position;
-		Vector3 mousePosition = HelperClass.RandomCircle(position, GameManager.instance.levelManager.levelInfo.circleRadius);
-		bossBall = Object.Instantiate(GameManager.instance.bossBallPrefabCopy, mousePosition, Quaternion.identity, GameManager.instance.levelManager.levelInfo.ballsParent);
+		Vector3 spawnPosition = HelperClass.RandomCircle(position, GameManager.instance.levelManager.levelInfo.circleRadius);
+		bossBall = Object.Instantiate(GameManager.instance.bossBallPrefabCopy, spawnPosition, Quaternion.identity, GameManager.instance.levelManager.levelInfo.ballsParent);
 		UIManager.instance.panelsUI.gameSpritesObject.SetActive(value: false);
 		// While the claim-reward button is interactable, or no boss is left locked, an already
 		// unlocked boss is used, and the used-boss check below is skipped.
@@ -223,10 +223,10 @@ public class BossFightManager : MonoBehaviour
 		}
 		else
 		{
-			bool flag = false;
+			bool bossChosen = false;
 			// Keeps drawing until a boss not used earlier in this session comes up, or any once
 			// every locked boss has been used.
-			while (!flag)
+			while (!bossChosen)
 			{
 				BossItemData randomBoss = BossContainer.instance.GetRandomBoss();
 				ballSprites = randomBoss.ballSpecificData;
@@ -236,7 +236,7 @@ public class BossFightManager : MonoBehaviour
 				{
 					continue;
 				}
-				flag = true;
+				bossChosen = true;
 			}
 		}
 		if (!usedBallDictionary.ContainsKey(bossBall.ballID))

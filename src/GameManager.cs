@@ -238,7 +238,7 @@ public class GameManager : MonoBehaviour
 		levelManager.levelInfo.isWaveComplete = false;
 		levelManager.levelInfo.isLevelComplete = false;
 		UIManager.instance.panelsUI.gameplayObjects.SetActive(value: false);
-		playerData.EnablePlayerSprite(disable: false);
+		playerData.EnablePlayerSprite(enable: false);
 		if (UIManager.instance.panelsUI.revivePanel.activeInHierarchy)
 		{
 			UIManager.instance.panelsUI.revivePanel.SetActive(value: false);
@@ -289,7 +289,7 @@ public class GameManager : MonoBehaviour
 
 	private void BossDefeated(GameObject bossBall)
 	{
-		playerData.EnablePlayerSprite(disable: false);
+		playerData.EnablePlayerSprite(enable: false);
 		UIManager.instance.panelsUI.panelAnimator.enabled = true;
 		UIManager.instance.panelsUI.victoryParticles.SetActive(value: true);
 		UIManager.instance.panelsUI.levelCompletePanel.SetActive(value: true);
@@ -301,7 +301,7 @@ public class GameManager : MonoBehaviour
 	private void LoadNextLevel()
 	{
 		UIManager.instance.panelsUI.gameplayObjects.SetActive(value: true);
-		playerData.EnablePlayerSprite(disable: true);
+		playerData.EnablePlayerSprite(enable: true);
 		Next();
 	}
 
@@ -320,7 +320,7 @@ public class GameManager : MonoBehaviour
 			UIManager.instance.panelsUI.gameplayObjects.SetActive(value: true);
 			playerData.ResetPlayerPosition();
 			player.GetComponent<Knife>().canFire = false;
-			playerData.EnablePlayerSprite(disable: true);
+			playerData.EnablePlayerSprite(enable: true);
 			StartGame();
 		}
 	}
@@ -384,7 +384,7 @@ public class GameManager : MonoBehaviour
 			Time.timeScale = 1f;
 			playerData.ResetPlayerPosition();
 			player.GetComponent<Knife>().canFire = false;
-			playerData.EnablePlayerSprite(disable: true);
+			playerData.EnablePlayerSprite(enable: true);
 			levelManager.ResetLevel();
 		}
 	}

@@ -31,14 +31,11 @@ public class PlayerData
         player.gameObject.SetActive(value: true);
     }
 
-    /// <summary>
-    /// The parameter is the enabled value that gets set: passing true shows the sprite.
-    /// </summary>
-    public void EnablePlayerSprite(bool disable)
+    public void EnablePlayerSprite(bool enable)
     {
-        if ((bool)player.GetComponent<SpriteRenderer>())
+        if (player.GetComponent<SpriteRenderer>())
         {
-            player.GetComponent<SpriteRenderer>().enabled = disable;
+            player.GetComponent<SpriteRenderer>().enabled = enable;
         }
     }
 }
