@@ -193,14 +193,8 @@ public class BossBall : Ball
     {
         print("FAST");
 
-        bool firstTime = false;
-
-        if (firstTime == false)
-        {
-            // The sign follows changeDirection, and the multiplier scales both ways.
-            rotationSpeed = (changeDirection == true ? defaultRotationSpeed : -defaultRotationSpeed) * m_bossBallSprites.rotationSpeedMultiplier;
-            firstTime = true;
-        }
+        // The sign follows changeDirection, and the multiplier scales both ways.
+        rotationSpeed = (changeDirection == true ? defaultRotationSpeed : -defaultRotationSpeed) * m_bossBallSprites.rotationSpeedMultiplier;
 
         autoMoveAndRotate.rotateDegreesPerSecond.value.z = rotationSpeed;
         // IncreaseSpeed and SlowDown call each other through Invoke, each waiting a random time
@@ -211,14 +205,9 @@ public class BossBall : Ball
     void SlowDown()
     {
         print("SLOW");
-        bool firstTime = false;
 
-        if (firstTime == false)
-        {
-            // Every slow-down divides the current speed; with divider 2, speed 100 falls to 50.
-            rotationSpeed = rotationSpeed / m_bossBallSprites.slowDownSpeedDivider;
-            firstTime = true;
-        }
+        // Every slow-down divides the current speed; with divider 2, speed 100 falls to 50.
+        rotationSpeed = rotationSpeed / m_bossBallSprites.slowDownSpeedDivider;
 
         autoMoveAndRotate.rotateDegreesPerSecond.value.z = rotationSpeed;
 
@@ -287,7 +276,7 @@ public class BossBall : Ball
     }
 
     /// <summary>
-    /// Hides the boss and its Rigidbody children, unlike the slice loop that skips the last child.
+    /// Shows or hides the boss and its Rigidbody children.
     /// </summary>
     void EnableSprites(bool enable)
     {

@@ -15,7 +15,6 @@ public class SplashScreen : MonoBehaviour
         // Resets time scale so the waits below run even if a previous scene left the game paused.
         Time.timeScale = 1;
 
-        Slider loadingSlider = GetComponentInChildren<Slider>();
         timepassStrings.text = "GATHERING ASSETS";
         yield return new WaitForSeconds(2);
 
@@ -27,7 +26,7 @@ public class SplashScreen : MonoBehaviour
 
         // Loading starts only after six seconds of splash text; the final caption then shows for
         // one more second.
-        AsyncOperation aSync = SceneManager.LoadSceneAsync(nextSceneName);
+        SceneManager.LoadSceneAsync(nextSceneName);
 
 
         timepassStrings.text = "SLICING STARTS";
