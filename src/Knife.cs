@@ -136,8 +136,8 @@ public class Knife : MonoBehaviour
     /// </summary>
     void Start()
     {
-        ignoreCollisionLayer = LayerMask.NameToLayer("SlicedBallsLayer");
-        defaultLayer = LayerMask.NameToLayer("UI");
+        ignoreCollisionLayer = LayerMask.NameToLayer(GlobalStringsContainer.IGNORECOLLISIONLayer);
+        defaultLayer = LayerMask.NameToLayer(GlobalStringsContainer.UILayer);
         // Spin speed in degrees per second, taken from GameManager; the field default applies only
         // until Start.
         rotationSpeed = GameManager.instance.knifeSpeed;
