@@ -19,10 +19,10 @@ public class BossContainer : MonoBehaviour
     public static BossContainer instance;
     EventMaster eventMaster;
     Dictionary<int, BossItemData> BossItemDatasDictionary;
-    int totalCommonKnivesCount = 0;
-    int totalepicKnivesCount = 0;
-    int totalrareKnivesCount = 0;
-    int totalsecretKnivesCount = 0;
+    int totalCommonBossesCount = 0;
+    int totalepicBossesCount = 0;
+    int totalrareBossesCount = 0;
+    int totalsecretBossesCount = 0;
     public BossReactionSprites bossReactionSprites;
 
     void OnEnable()
@@ -36,30 +36,30 @@ public class BossContainer : MonoBehaviour
     /// </summary>
     public List<BossItemData> GetAllLockedBosses()
     {
-        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
+        List<BossItemData> lockedBosses = new List<BossItemData>();
         foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
         {
             if (customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
             {
-                selectedCommonBosses.Add(customBossObj.Value);
+                lockedBosses.Add(customBossObj.Value);
             }
         }
 
-        return selectedCommonBosses;
+        return lockedBosses;
     }
     public List<BossItemData> GetAllUnlockedBosses()
     {
 
-        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
+        List<BossItemData> unlockedBosses = new List<BossItemData>();
         foreach (KeyValuePair<int, BossItemData> customBossObj in BossItemDatasDictionary)
         {
             if (!customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
             {
-                selectedCommonBosses.Add(customBossObj.Value);
+                unlockedBosses.Add(customBossObj.Value);
             }
         }
 
-        return selectedCommonBosses;
+        return unlockedBosses;
     }
     /// <summary>
     /// Keeps drawing random entries until bossesToUnlock locked bosses have been unlocked, or none
@@ -68,14 +68,14 @@ public class BossContainer : MonoBehaviour
     public List<BossItemData> UnlockAndGetBosses(int bossesToUnlock)
     {
         System.Random random = new System.Random();
-        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
-        while (selectedCommonBosses.Count != bossesToUnlock && BossItemDatasDictionary.Values.Any(boss => boss.ballSpecificData.isLocked))
+        List<BossItemData> unlockedBosses = new List<BossItemData>();
+        while (unlockedBosses.Count != bossesToUnlock && BossItemDatasDictionary.Values.Any(boss => boss.ballSpecificData.isLocked))
         {
           
             // ElementAt walks the dictionary each time, so every draw costs time in proportion to
             // the dictionary size.
             int randomIndex = random.Next(0, BossItemDatasDictionary.Count);
-            if (!selectedCommonBosses.Contains(BossItemDatasDictionary.ElementAt(randomIndex).Value))
+            if (!unlockedBosses.Contains(BossItemDatasDictionary.ElementAt(randomIndex).Value))
             {
                 if (BossItemDatasDictionary.ElementAt(randomIndex).Value.ballSpecificData.isLocked)
                 {
@@ -83,7 +83,7 @@ public class BossContainer : MonoBehaviour
                     // change here is not written to bossPersistentData.
                     BossSelection.instance.UnlockSecretBossByID(BossItemDatasDictionary.ElementAt(randomIndex).Value.ballSpecificData.ballID);
                     BossItemDatasDictionary.ElementAt(randomIndex).Value.ballSpecificData.isLocked = false;
-                    selectedCommonBosses.Add(BossItemDatasDictionary.ElementAt(randomIndex).Value);
+                    unlockedBosses.Add(BossItemDatasDictionary.ElementAt(randomIndex).Value);
                 }
 
                
@@ -93,12 +93,12 @@ public class BossContainer : MonoBehaviour
 
         }
 
-        return selectedCommonBosses;
+        return unlockedBosses;
     }
     /// <summary>
-    /// Despite the name, this counts locked non-secret bosses.
+    /// Counts locked non-secret bosses.
     /// </summary>
-    public int GetAllLockedKnivesCount()
+    public int GetAllLockedBossesCount()
     {
         int count = 0;
 
@@ -116,7 +116,7 @@ public class BossContainer : MonoBehaviour
 
         return count;
     }
-    public int GetAllUnlockedKnivesCount()
+    public int GetAllUnlockedBossesCount()
     {
         int count = 0;
 
@@ -137,7 +137,7 @@ public class BossContainer : MonoBehaviour
     }
     public BossItemData GetRandomBoss()
     {
-        List<BossItemData> selectedCommonBosses = new List<BossItemData>();
+        List<BossItemData> lockedBosses = new List<BossItemData>();
         BossItemData selectedCustomObj = null;
 
 
@@ -146,14 +146,14 @@ public class BossContainer : MonoBehaviour
         {
             if (customBossObj.Value.ballSpecificData.isLocked && customBossObj.Value.bossType != BossSelectionType.SECRET)
             {
-                selectedCommonBosses.Add(customBossObj.Value);
+                lockedBosses.Add(customBossObj.Value);
             }
         }
 
         // Random.Range with ints excludes the upper bound; callers draw only while a locked boss
         // is left.
-        int randomIndex = UnityEngine.Random.Range(0, selectedCommonBosses.Count);
-        selectedCustomObj = selectedCommonBosses[randomIndex];
+        int randomIndex = UnityEngine.Random.Range(0, lockedBosses.Count);
+        selectedCustomObj = lockedBosses[randomIndex];
 
         return selectedCustomObj;
     }
@@ -180,7 +180,7 @@ public class BossContainer : MonoBehaviour
 
         return selectedCustomObj;
     }
-    public List<BossItemData> GetAllKnivesByType(KnifeSelectionType bossType)
+    public List<BossItemData> GetAllBossesByType(KnifeSelectionType bossType)
     {
         switch (bossType)
         {
@@ -199,13 +199,13 @@ public class BossContainer : MonoBehaviour
         return null;
     }
 
-    public BossItemData GetRandomKnife(KnifeSelectionType bossType)
+    public BossItemData GetRandomBoss(KnifeSelectionType bossType)
     {
         int randomIndex = 0;
         switch (bossType)
         {
             case KnifeSelectionType.COMMON:
-                randomIndex = UnityEngine.Random.Range(0, totalCommonKnivesCount);
+                randomIndex = UnityEngine.Random.Range(0, totalCommonBossesCount);
 
 
                 for (int i = 0; i < commonBoss.Count; i++)
@@ -217,7 +217,7 @@ public class BossContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.EPIC:
-                randomIndex = UnityEngine.Random.Range(0, totalepicKnivesCount);
+                randomIndex = UnityEngine.Random.Range(0, totalepicBossesCount);
 
                 for (int i = 0; i < epicBoss.Count; i++)
                 {
@@ -228,7 +228,7 @@ public class BossContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.RARE:
-                randomIndex = UnityEngine.Random.Range(0, totalrareKnivesCount);
+                randomIndex = UnityEngine.Random.Range(0, totalrareBossesCount);
 
                 for (int i = 0; i < rareBoss.Count; i++)
                 {
@@ -239,7 +239,7 @@ public class BossContainer : MonoBehaviour
                 }
                 break;
             case KnifeSelectionType.SECRET:
-                randomIndex = UnityEngine.Random.Range(0, totalsecretKnivesCount);
+                randomIndex = UnityEngine.Random.Range(0, totalsecretBossesCount);
 
                 for (int i = 0; i < secretBoss.Count; i++)
                 {
@@ -255,23 +255,23 @@ public class BossContainer : MonoBehaviour
    
         return null;
     }
-    public BossItemData GetKnifeByID(int id)
+    public BossItemData GetBossByID(int id)
     {
-        BossItemData knife;
-        if (BossItemDatasDictionary.TryGetValue(id, out knife))
+        BossItemData boss;
+        if (BossItemDatasDictionary.TryGetValue(id, out boss))
         {
-            return knife;
+            return boss;
         }
         else
         {
             print("Item not found in dictionary");
         }
-        // Reached only on a miss, when knife is null, so this branch does not run.
-        if (knife != null)
+        // Reached only on a miss, when boss is null, so this branch does not run.
+        if (boss != null)
         {
-            print("returning object id " + knife.ballSpecificData.ballID);
+            print("returning object id " + boss.ballSpecificData.ballID);
         }
-        return knife;
+        return boss;
     }
 
     void Awake()
@@ -282,20 +282,20 @@ public class BossContainer : MonoBehaviour
         }
 
         BossItemDatasDictionary = new Dictionary<int, BossItemData>();
-        AddKnivesListToDictionary(commonBoss);
-        AddKnivesListToDictionary(epicBoss);
-        AddKnivesListToDictionary(rareBoss);
+        AddBossesListToDictionary(commonBoss);
+        AddBossesListToDictionary(epicBoss);
+        AddBossesListToDictionary(rareBoss);
         // Secret bosses join the dictionary only when enabled, so they are invisible to lookups
         // and counts otherwise.
         if (useSecretBosses)
         {
-            AddKnivesListToDictionary(secretBoss);
+            AddBossesListToDictionary(secretBoss);
         }
     }
 
-    public void AddKnivesListToDictionary(List<BossItemData> knivesList)
+    public void AddBossesListToDictionary(List<BossItemData> bossesList)
     {
-        foreach (var customBoss in knivesList)
+        foreach (var customBoss in bossesList)
         {
 
             // Add throws if two bosses share a ballID, even across rarities.
@@ -306,10 +306,10 @@ public class BossContainer : MonoBehaviour
     {
 
         // Counts are read in Start, after Awake has built the dictionary.
-        totalCommonKnivesCount = commonBoss.Count;
-        totalepicKnivesCount = epicBoss.Count;
-        totalrareKnivesCount = rareBoss.Count;
-        totalsecretKnivesCount = secretBoss.Count;
+        totalCommonBossesCount = commonBoss.Count;
+        totalepicBossesCount = epicBoss.Count;
+        totalrareBossesCount = rareBoss.Count;
+        totalsecretBossesCount = secretBoss.Count;
 
     }
     /// <summary>

@@ -214,7 +214,7 @@ public class BossFightManager : MonoBehaviour
 		UIManager.instance.panelsUI.gameSpritesObject.SetActive(value: false);
 		// While the claim-reward button is interactable, or no boss is left locked, an already
 		// unlocked boss is used, and the used-boss check below is skipped.
-		if (BossSelection.instance.claimRewardButton.interactable || BossContainer.instance.GetAllLockedKnivesCount() == 0)
+		if (BossSelection.instance.claimRewardButton.interactable || BossContainer.instance.GetAllLockedBossesCount() == 0)
 		{
 			BossItemData alreadyUnlockedBoss = BossContainer.instance.GetAlreadyUnlockedBoss();
 			ballSprites = alreadyUnlockedBoss.ballSpecificData;

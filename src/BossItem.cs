@@ -174,14 +174,14 @@ public class BossItem : MonoBehaviour
     /// This copies the values into the cell's own fields. Later changes to the data do not reach
     /// isLocked or knifeSprite unless this is called again.
     /// </summary>
-    public void SetBossItemData(BossItemData knifeItemData)
+    public void SetBossItemData(BossItemData bossItemData)
     {
-        knifeData = knifeItemData;
-        knifeID = knifeItemData.ballSpecificData.ballID;
-        knifeName = knifeItemData.ballSpecificData.ballName;
-        isLocked = knifeItemData.ballSpecificData.isLocked;
-        isSelected = knifeItemData.ballSpecificData.isSelected;
-        knifeType = knifeItemData.bossType;
-        knifeSprite = knifeItemData.ballSpecificData.fullBallSprite;
+        knifeData = bossItemData;
+        knifeID = bossItemData.ballSpecificData.ballID;
+        knifeName = bossItemData.ballSpecificData.ballName;
+        isLocked = bossItemData.ballSpecificData.isLocked;
+        isSelected = bossItemData.ballSpecificData.isSelected;
+        knifeType = bossItemData.bossType;
+        knifeSprite = bossItemData.ballSpecificData.fullBallSprite;
     }
 }

@@ -52,11 +52,11 @@ public class BossSelection : MonoBehaviour
     private int currentKnifeToUnlockIndex;
     private DOTweenAnimation claimButtonTween;
 
-    private List<BossItemData> commonKnives;
-    private List<BossItemData> epicKnives;
-    private List<BossItemData> rareKnives;
-    private List<BossItemData> secretKnives;
-    private List<BossItem> instantiatedKnives;
+    private List<BossItemData> commonBosses;
+    private List<BossItemData> epicBosses;
+    private List<BossItemData> rareBosses;
+    private List<BossItemData> secretBosses;
+    private List<BossItem> instantiatedBosses;
     private BossItem currentItem;
     private BossItem previousItem;
 
@@ -101,26 +101,26 @@ public class BossSelection : MonoBehaviour
     /// </summary>
     private void PopulateView()
     {
-        unlockedBosses = BossContainer.instance.GetAllUnlockedKnivesCount();
+        unlockedBosses = BossContainer.instance.GetAllUnlockedBossesCount();
         secretKnifesToUnlock = KnifeContainer.instance.GetAllKnivesByType(KnifeSelectionType.SECRET);
         currentKnifeToUnlockImage.sprite = secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeSprite;
         // The starting counter shows the raw unlocked total, while UpdateUnlockedBosses later
         // leaves out the bosses of the rewards already claimed.
         bossKilledText.text = unlockedBosses.ToString() + "/" + unlockRequiredToClaim.ToString();
 
-        instantiatedKnives = new List<BossItem>();
-        commonKnives = BossContainer.instance.commonBoss;
-        epicKnives = BossContainer.instance.epicBoss;
-        rareKnives = BossContainer.instance.rareBoss;
-        secretKnives = BossContainer.instance.secretBoss;
+        instantiatedBosses = new List<BossItem>();
+        commonBosses = BossContainer.instance.commonBoss;
+        epicBosses = BossContainer.instance.epicBoss;
+        rareBosses = BossContainer.instance.rareBoss;
+        secretBosses = BossContainer.instance.secretBoss;
 
-        PopulateKnivesView(commonKnives, commonKnivesParent);
-        PopulateKnivesView(epicKnives, epicKnivesParent);
-        PopulateKnivesView(rareKnives, rareKnivesParent);
+        PopulateBossesView(commonBosses, commonKnivesParent);
+        PopulateBossesView(epicBosses, epicKnivesParent);
+        PopulateBossesView(rareBosses, rareKnivesParent);
 
         if (spawnSecretBosses)
         {
-            PopulateKnivesView(secretKnives, secretKnivesParent);
+            PopulateBossesView(secretBosses, secretKnivesParent);
         }
         else
         {
@@ -129,12 +129,12 @@ public class BossSelection : MonoBehaviour
 
         // Selecting the first cell fills the detail panel and sets previousItem, so the later
         // outline handling has a base.
-        instantiatedKnives[0].BossButtonClicked();
+        instantiatedBosses[0].BossButtonClicked();
     }
 
-    private void BossButtonClicked(BossItem clickedKnifeItem)
+    private void BossButtonClicked(BossItem clickedBossItem)
     {
-        currentItem = clickedKnifeItem;
+        currentItem = clickedBossItem;
 
         //if previous is not assigned, assign it here.
         if (previousItem == null)
@@ -149,7 +149,7 @@ public class BossSelection : MonoBehaviour
         }
 
         //if item is not locked
-        if (!clickedKnifeItem.knifeData.ballSpecificData.isLocked)
+        if (!clickedBossItem.knifeData.ballSpecificData.isLocked)
         {
             knifeNameText.text = currentItem.knifeName;
 
@@ -165,9 +165,9 @@ public class BossSelection : MonoBehaviour
         }
         else //if item is locked
         {
-            if (clickedKnifeItem.knifeData.bossType == BossSelectionType.SECRET)
+            if (clickedBossItem.knifeData.bossType == BossSelectionType.SECRET)
             {
-                knifeNameText.text = clickedKnifeItem.knifeData.secretBossData.secretBossUnlockingReqText;
+                knifeNameText.text = clickedBossItem.knifeData.secretBossData.secretBossUnlockingReqText;
             }
             else
             {
@@ -223,47 +223,47 @@ public class BossSelection : MonoBehaviour
         }
     }
 
-    private void PopulateKnivesView(List<BossItemData> kniveListToPopulate, Transform knivesParent)
+    private void PopulateBossesView(List<BossItemData> bossListToPopulate, Transform bossesParent)
     {
-        for (int i = 0; i < kniveListToPopulate.Count; i++)
+        for (int i = 0; i < bossListToPopulate.Count; i++)
         {
             // The z position is zeroed after parenting, so a cell under a canvas with depth still
             // lies flat in the layout.
-            BossItem tempKnifeItem = Instantiate(BossItemPrefab, Vector3.zero, Quaternion.identity, knivesParent);
-            tempKnifeItem.gameObject.transform.localPosition = new Vector3(tempKnifeItem.gameObject.transform.localPosition.x, tempKnifeItem.gameObject.transform.localPosition.y, 0f); ;
-            tempKnifeItem.SetBossItemData(kniveListToPopulate[i]);
-            UpdateKnifeImages(tempKnifeItem);
-            instantiatedKnives.Add(tempKnifeItem);
+            BossItem tempBossItem = Instantiate(BossItemPrefab, Vector3.zero, Quaternion.identity, bossesParent);
+            tempBossItem.gameObject.transform.localPosition = new Vector3(tempBossItem.gameObject.transform.localPosition.x, tempBossItem.gameObject.transform.localPosition.y, 0f);
+            tempBossItem.SetBossItemData(bossListToPopulate[i]);
+            UpdateBossImages(tempBossItem);
+            instantiatedBosses.Add(tempBossItem);
         }
 
     }
 
-    private void UpdateKnifeImages(BossItem knife)
+    private void UpdateBossImages(BossItem boss)
     {
-        if (!knife.isLocked)
+        if (!boss.isLocked)
         {
-            knife.knifeImage.sprite = knife.knifeData.ballSpecificData.fullBallSprite;
+            boss.knifeImage.sprite = boss.knifeData.ballSpecificData.fullBallSprite;
         }
 
         // Besides the cell, this also tints the shared detail image, so building the grid leaves
         // it in the colour of the last cell made.
-        switch (knife.knifeType)
+        switch (boss.knifeType)
         {
             case BossSelectionType.COMMON:
-                knifeImage.color = !knife.isLocked ? unlockedColor : commonKnifeColor;
-                knife.knifeImage.color = !knife.isLocked ? unlockedColor : commonKnifeColor;
+                knifeImage.color = !boss.isLocked ? unlockedColor : commonKnifeColor;
+                boss.knifeImage.color = !boss.isLocked ? unlockedColor : commonKnifeColor;
                 break;
             case BossSelectionType.EPIC:
-                knifeImage.color = !knife.isLocked ? unlockedColor : epicKnifeColor;
-                knife.knifeImage.color = !knife.isLocked ? unlockedColor : epicKnifeColor;
+                knifeImage.color = !boss.isLocked ? unlockedColor : epicKnifeColor;
+                boss.knifeImage.color = !boss.isLocked ? unlockedColor : epicKnifeColor;
                 break;
             case BossSelectionType.RARE:
-                knifeImage.color = !knife.isLocked ? unlockedColor : rareKnifeColor;
-                knife.knifeImage.color = !knife.isLocked ? unlockedColor : rareKnifeColor;
+                knifeImage.color = !boss.isLocked ? unlockedColor : rareKnifeColor;
+                boss.knifeImage.color = !boss.isLocked ? unlockedColor : rareKnifeColor;
                 break;
             case BossSelectionType.SECRET:
-                knifeImage.color = !knife.isLocked ? unlockedColor : secretKnifeColor;
-                knife.knifeImage.color = !knife.isLocked ? unlockedColor : secretKnifeColor;
+                knifeImage.color = !boss.isLocked ? unlockedColor : secretKnifeColor;
+                boss.knifeImage.color = !boss.isLocked ? unlockedColor : secretKnifeColor;
                 break;
             default:
                 break;
@@ -274,7 +274,7 @@ public class BossSelection : MonoBehaviour
     public void UnlockKnife()
     {
         // The unlock roulette starts only when a boss is left locked and the 500 coins are paid.
-        if (PlayerPrefManager.Coins >= 500 && BossContainer.instance.GetAllLockedKnivesCount() > 0)
+        if (PlayerPrefManager.Coins >= 500 && BossContainer.instance.GetAllLockedBossesCount() > 0)
         {
             PlayerPrefManager.Coins -= 500;
             EconomyManager.instance.UpdateCoinsText();
@@ -282,10 +282,10 @@ public class BossSelection : MonoBehaviour
         else return;
 
         unlockknifeUI.gameObject.SetActive(true);
-        StartCoroutine(UnlockRandomKnifeRoutine(timeBeforeUnlocking));
+        StartCoroutine(UnlockRandomBossRoutine(timeBeforeUnlocking));
     }
 
-    IEnumerator UnlockRandomKnifeRoutine(float unlockingTime)
+    IEnumerator UnlockRandomBossRoutine(float unlockingTime)
     {
         float elapsedTime = 0f;
         while (elapsedTime < unlockingTime)
@@ -320,11 +320,11 @@ public class BossSelection : MonoBehaviour
         }
         unlockedBoss.ballSpecificData.isLocked = false;
         unlockedBoss.ballSpecificData.isSelected = true;
-        foreach (BossItem knife in instantiatedKnives)
+        foreach (BossItem boss in instantiatedBosses)
         {
-            if (knife.knifeID == unlockedBoss.ballSpecificData.ballID)
+            if (boss.knifeID == unlockedBoss.ballSpecificData.ballID)
             {
-                currentItem = knife;
+                currentItem = boss;
             }
         }
         currentItem.isLocked = false;
@@ -345,8 +345,8 @@ public class BossSelection : MonoBehaviour
     /// </summary>
     public void UnlockSecretBossByID(int id)
     {
-        BossItemData tempKnifeData = BossContainer.instance.GetKnifeByID(id);
-        switch (tempKnifeData.bossType)
+        BossItemData tempBossData = BossContainer.instance.GetBossByID(id);
+        switch (tempBossData.bossType)
         {
             case BossSelectionType.COMMON:
                 unlockingKnifeText.color = commonKnifeColor;
@@ -364,21 +364,21 @@ public class BossSelection : MonoBehaviour
                 break;
         }
 
-        tempKnifeData.ballSpecificData.isLocked = false;
-        tempKnifeData.ballSpecificData.isSelected = true;
-        foreach (BossItem knife in instantiatedKnives)
+        tempBossData.ballSpecificData.isLocked = false;
+        tempBossData.ballSpecificData.isSelected = true;
+        foreach (BossItem boss in instantiatedBosses)
         {
-            if (knife.knifeID == tempKnifeData.ballSpecificData.ballID)
+            if (boss.knifeID == tempBossData.ballSpecificData.ballID)
             {
-                currentItem = knife;
+                currentItem = boss;
             }
         }
         currentItem.isLocked = false;
         currentItem.isSelected = true;
-        currentItem.SetBossItemData(tempKnifeData);
-        BossContainer.instance.UnlockBoss(tempKnifeData);
+        currentItem.SetBossItemData(tempBossData);
+        BossContainer.instance.UnlockBoss(tempBossData);
         currentItem.BossButtonClicked();
-        UpdateKnifeImages(currentItem);
+        UpdateBossImages(currentItem);
         UpdateUnlockedBosses();
     }
 
@@ -388,8 +388,8 @@ public class BossSelection : MonoBehaviour
     /// </summary>
     public void UnlockNormalBossByName(GameObject bossBall)
     {
-        BossItemData tempKnifeData = BossContainer.instance.GetKnifeByID(bossBall.GetComponent<BossBall>().ballID);
-        switch (tempKnifeData.bossType)
+        BossItemData tempBossData = BossContainer.instance.GetBossByID(bossBall.GetComponent<BossBall>().ballID);
+        switch (tempBossData.bossType)
         {
             case BossSelectionType.COMMON:
                 unlockingKnifeText.color = commonKnifeColor;
@@ -407,20 +407,20 @@ public class BossSelection : MonoBehaviour
                 break;
         }
 
-        tempKnifeData.ballSpecificData.isLocked = false;
-        tempKnifeData.ballSpecificData.isSelected = true;
-        foreach (BossItem knife in instantiatedKnives)
+        tempBossData.ballSpecificData.isLocked = false;
+        tempBossData.ballSpecificData.isSelected = true;
+        foreach (BossItem boss in instantiatedBosses)
         {
-            if (knife.knifeID == tempKnifeData.ballSpecificData.ballID)
+            if (boss.knifeID == tempBossData.ballSpecificData.ballID)
             {
-                currentItem = knife;
+                currentItem = boss;
             }
         }
         currentItem.isLocked = false;
         currentItem.isSelected = true;
-        currentItem.SetBossItemData(tempKnifeData);
+        currentItem.SetBossItemData(tempBossData);
         currentItem.BossButtonClicked();
-        UpdateKnifeImages(currentItem);
+        UpdateBossImages(currentItem);
         UpdateUnlockedBosses();
         // The saved boss data is told of the unlock too.
         BossContainer.instance.UnlockBoss(currentItem.knifeData);
@@ -430,7 +430,7 @@ public class BossSelection : MonoBehaviour
     {
         unlockknifeUI.SetActive(false);
         currentItem.BossButtonClicked();
-        UpdateKnifeImages(currentItem);
+        UpdateBossImages(currentItem);
     }
 
     public void WatchVideoToGetCoins()
@@ -470,7 +470,7 @@ public class BossSelection : MonoBehaviour
 
     private void UpdateUnlockedBosses()
     {
-        unlockedBosses = BossContainer.instance.GetAllUnlockedKnivesCount();
+        unlockedBosses = BossContainer.instance.GetAllUnlockedBossesCount();
 
         print("UB" + unlockedBosses);
         // The reward unlocks once the total reaches 8 for each reward, claimed ones included. For
@@ -491,9 +491,9 @@ public class BossSelection : MonoBehaviour
     {
         List<BossItemData> unlockedBosses = BossContainer.instance.UnlockAndGetBosses(bossCountToUnlock);
 
-        foreach (BossItemData knifeData in unlockedBosses)
+        foreach (BossItemData bossData in unlockedBosses)
         {
-            print(knifeData.ballSpecificData.ballName + "Unlocked: " + knifeData.ballSpecificData.isLocked);
+            print(bossData.ballSpecificData.ballName + "Unlocked: " + bossData.ballSpecificData.isLocked);
         }
 
         UpdateUnlockedBosses();

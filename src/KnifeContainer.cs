@@ -30,17 +30,17 @@ public class KnifeContainer : MonoBehaviour
     /// </summary>
     public List<KnifeItemData> GetAllLockedKnives()
     {
-        List<KnifeItemData> selectedCommonKnives = new List<KnifeItemData>();
+        List<KnifeItemData> lockedKnives = new List<KnifeItemData>();
         foreach (KeyValuePair<int, KnifeItemData> customKnifeObj in KnifeItemDatasDictionary)
         {
 
             if (customKnifeObj.Value.isLocked && customKnifeObj.Value.KnifeType != KnifeSelectionType.SECRET)
             {
-                selectedCommonKnives.Add(customKnifeObj.Value);
+                lockedKnives.Add(customKnifeObj.Value);
             }
         }
 
-        return selectedCommonKnives;
+        return lockedKnives;
     }
     /// <summary>
     /// Marks a random locked non-secret knife unlocked in the persistent data only; its isLocked
@@ -48,7 +48,7 @@ public class KnifeContainer : MonoBehaviour
     /// </summary>
     public KnifeItemData GetRandomLockedKnife()
     {
-        List<KnifeItemData> selectedCommonKnives = new List<KnifeItemData>();
+        List<KnifeItemData> lockedKnives = new List<KnifeItemData>();
         KnifeItemData selectedCustomObj = null;
 
 
@@ -57,13 +57,13 @@ public class KnifeContainer : MonoBehaviour
         {
             if (customKnifeObj.Value.isLocked && customKnifeObj.Value.KnifeType != KnifeSelectionType.SECRET)
             {
-                selectedCommonKnives.Add(customKnifeObj.Value);
+                lockedKnives.Add(customKnifeObj.Value);
             }
         }
 
-        int randomIndex = UnityEngine.Random.Range(0, selectedCommonKnives.Count);
-        selectedCustomObj = selectedCommonKnives[randomIndex];
-        knifePersistentData.UnlockItem(selectedCommonKnives[randomIndex]);
+        int randomIndex = UnityEngine.Random.Range(0, lockedKnives.Count);
+        selectedCustomObj = lockedKnives[randomIndex];
+        knifePersistentData.UnlockItem(lockedKnives[randomIndex]);
         return selectedCustomObj;
     }
     public List<KnifeItemData> GetAllKnivesByType(KnifeSelectionType knifeType)

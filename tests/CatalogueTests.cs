@@ -41,7 +41,7 @@ public class CatalogueTests
         Assert.Contains(knives.GetRandomKnife(KnifeSelectionType.SECRET), knives.secretKnives);
         Assert.Contains(TaskContainer.instance.GetRandomTask(), TaskContainer.instance.taskItemsList);
         Assert.Contains(BallsContainer.instance.GetRandomBall(), BallsContainer.instance.ballSprites);
-        Assert.Contains(BossContainer.instance.GetRandomKnife(KnifeSelectionType.RARE), BossContainer.instance.rareBoss);
+        Assert.Contains(BossContainer.instance.GetRandomBoss(KnifeSelectionType.RARE), BossContainer.instance.rareBoss);
         Vector3 point = HelperClass.DrawCirclePoints(1, 2f, new Vector3(1, 1, 0), 4);
         Assert.Equal(1f, point.x, 4);
         Assert.Equal(3f, point.y, 4);

@@ -122,7 +122,7 @@ public class GameplayTests
         Assert.Equal(boss.bossItemData.ballSpecificData.healthCount, stuckKnives.Length);
         Assert.All(stuckKnives, k => Assert.False(k.GetComponent<Rigidbody>().isKinematic));
         Assert.InRange(PlayerPrefManager.Coins - coins, 10, 60);
-        Assert.False(BossContainer.instance.GetKnifeByID(id).ballSpecificData.isLocked);
+        Assert.False(BossContainer.instance.GetBossByID(id).ballSpecificData.isLocked);
         Assert.Contains(BossContainer.instance.bossPersistentData.commonBossDataList
             .Concat(BossContainer.instance.bossPersistentData.epicBossDataList)
             .Concat(BossContainer.instance.bossPersistentData.rareBossDataList), s => s.ID == id && !s.isLocked);
