@@ -180,17 +180,17 @@ public class TaskContainer : MonoBehaviour
     /// </summary>
     public List<TaskItemData> GetAllClaimedTasks()
     {
-        List<TaskItemData> allCompletedtasks = new List<TaskItemData>();
+        List<TaskItemData> allClaimedTasks = new List<TaskItemData>();
 
         foreach (var item in taskItemsDictionary)
         {
             if (item.Value.isTaskCompleted == true && item.Value.isRewardClaimed == true)
             {
-                allCompletedtasks.Add(item.Value);
+                allClaimedTasks.Add(item.Value);
             }
         }
 
-        return allCompletedtasks;
+        return allClaimedTasks;
     }
 
     /// <summary>
@@ -199,17 +199,17 @@ public class TaskContainer : MonoBehaviour
     /// </summary>
     public List<TaskItemData> GetAllRemainingTasks()
     {
-        List<TaskItemData> allCompletedtasks = new List<TaskItemData>();
+        List<TaskItemData> allRemainingTasks = new List<TaskItemData>();
 
         foreach (var item in taskItemsDictionary)
         {
             if (item.Value.isTaskCompleted == false || item.Value.isRewardClaimed == false)
             {
-                allCompletedtasks.Add(item.Value);
+                allRemainingTasks.Add(item.Value);
             }
         }
 
-        return allCompletedtasks;
+        return allRemainingTasks;
     }
     #endregion
 

@@ -85,33 +85,33 @@ public class TrophiesScript : MonoBehaviour
 
         for (int i = 0; i < itemRemainingTasks.Count; i++)
         {
-            TaskItem go = Instantiate(taskItem, Vector3.zero, Quaternion.identity, inProgressContentParent);
+            TaskItem taskObject = Instantiate(taskItem, Vector3.zero, Quaternion.identity, inProgressContentParent);
 
             // Tasks that are completed but unclaimed go through CompleteTask, which redraws them
             // and registers them as completed.
             if(itemRemainingTasks[i].isTaskCompleted && !itemRemainingTasks[i].isRewardClaimed)
             {
-                go.CompleteTask(itemRemainingTasks[i]);
+                taskObject.CompleteTask(itemRemainingTasks[i]);
             } else
             {
-                go.SetData(itemRemainingTasks[i]);
+                taskObject.SetData(itemRemainingTasks[i]);
             }
 
             
-            instantiatedTaskObjects.Add(go);
+            instantiatedTaskObjects.Add(taskObject);
         }
 
         // Only completed tasks that are also claimed get a row under the completed parent.
         for (int i = 0; i < completedTasksCount; i++)
         {
-            TaskItem go = null;
+            TaskItem taskObject = null;
             if (completedTasks[i].isTaskCompleted && completedTasks[i].isRewardClaimed)
             {
-                go = Instantiate(taskItem, Vector3.zero, Quaternion.identity, completedTasksParent);
-                go.CompleteTask(completedTasks[i]);
-                go.SetData(completedTasks[i]);
+                taskObject = Instantiate(taskItem, Vector3.zero, Quaternion.identity, completedTasksParent);
+                taskObject.CompleteTask(completedTasks[i]);
+                taskObject.SetData(completedTasks[i]);
 
-                instantiatedTaskObjects.Add(go);
+                instantiatedTaskObjects.Add(taskObject);
             }
         }
 
