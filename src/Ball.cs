@@ -29,7 +29,7 @@ public class Ball : MonoBehaviour
 
     public bool canRotateAroundTarget = true;
 
-    Transform playerTransform;
+    Transform rotateAroundTarget;
 
     EventMaster eventMaster;
     #endregion
@@ -103,7 +103,7 @@ public class Ball : MonoBehaviour
     protected virtual void Start()
     {
         rotationSpeed = GameManager.instance.ballSpeed;
-        playerTransform = GameManager.instance.ballRotateAroundTarget;
+        rotateAroundTarget = GameManager.instance.ballRotateAroundTarget;
 
         //Collider Radius reduction so that ball doesnt slice unless player presses it
         Vector3 scale = spriteRenderer.sprite.bounds.extents;
@@ -113,11 +113,11 @@ public class Ball : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (playerTransform == null)
+        if (rotateAroundTarget == null)
             return;
 
         if (canRotateAroundTarget)
-            transform.RotateAround(playerTransform.position, new Vector3(0f, 0f, -1f), Time.deltaTime * rotationSpeed);
+            transform.RotateAround(rotateAroundTarget.position, new Vector3(0f, 0f, -1f), Time.deltaTime * rotationSpeed);
 
         if (ballSpriteTransforms != null)
         {
