@@ -509,11 +509,11 @@ public class BossSelection : MonoBehaviour
         claimButtonTween.DOPause();
         notificationImage.gameObject.SetActive(false);
 
-        KnifeSelection.instance.UnlockKnifeByID(secretKnifesToUnlock[currentKnifeToUnlockIndex].knifeID);
+        // The index moves on first, so the check the unlock sets off waits for the next reward's total.
+        KnifeSelection.instance.UnlockKnifeByID(secretKnifesToUnlock[currentKnifeToUnlockIndex++].knifeID);
         // Only the displayed counter resets. The next check reads the container total again.
         unlockedBosses = 0;
         bossKilledText.text = unlockedBosses.ToString() + "/" + unlockRequiredToClaim.ToString();
-        currentKnifeToUnlockIndex++;
 
         if (currentKnifeToUnlockIndex == secretKnifesToUnlock.Count)
         {

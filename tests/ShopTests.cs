@@ -81,6 +81,7 @@ public class ShopTests
         Assert.True(KnifeContainer.instance.GetKnifeByID(200).isLocked);
 
         session.Run("click ClaimKnifeButton");
+        Assert.False(BossSelection.instance.claimRewardButton.interactable);
         Assert.False(KnifeContainer.instance.GetKnifeByID(200).isLocked);
         Assert.Contains(KnifeContainer.instance.knifePersistentData.secretKnives, s => s.ID == 200 && !s.isLocked);
     }
